@@ -23,7 +23,7 @@ namespace WelbeVan
         {          
             StringBuilder csvtext = new StringBuilder();
 
-            DataTable dataTable = Globals.ChartManager.GetPlottedData().Table;
+            DataTable dataTable = Globals.ChartManager.GetPlottedData()?.Table;
 
             // A null table means there is no plotted data, so nothing is written.
             if (dataTable == null)

@@ -8,6 +8,11 @@ namespace WelbeVan
     class DatabaseFinder
     {
         /// <summary>
+        /// The file name every split database carries in its year/month folder.
+        /// </summary>
+        internal const string SPLIT_DATABASE_FILE_NAME = "CAREpoint.gdb";
+
+        /// <summary>
         /// Returns the main database path (converted to Firebird form) first, followed by every
         /// "CAREpoint.gdb" found exactly two directory levels below the root.
         /// </summary>
@@ -70,7 +75,7 @@ namespace WelbeVan
 
                 foreach (var rootSubSubDir in rootSubSubDirs)
                 {
-                    var splitDatabase = Path.Combine(rootSubSubDir, "CAREpoint.gdb");
+                    var splitDatabase = Path.Combine(rootSubSubDir, SPLIT_DATABASE_FILE_NAME);
 
                     if (File.Exists(splitDatabase))
                     {

@@ -38,6 +38,9 @@ namespace WelbeVan
         /// </summary>
         public void LoadDatabase(string parentDatabasePath, string originalRemoteRoot, string shapeReferencePath)
         {
+            // The new databases' events are not loaded yet, so the loaded window must not skip them.
+            _loadedEventsStartTime = DateTime.MaxValue;
+            _loadedEventsEndTime = DateTime.MinValue;
             FindSplitDatabasesAndPopulateTheirDateRanges(parentDatabasePath, originalRemoteRoot,
                 shapeReferencePath);
             GetDisplayedDatabaseDateRange(parentDatabasePath, out var startDate, out var endDate);

@@ -129,7 +129,7 @@ namespace WelbeVan
                     bool rightSideOr = IsQuerySatisfied((CommonTree)tree.GetChild(1));
                     isExpressionSatisfied = leftSideOr || rightSideOr;
                     break;
-                case BoolParserLexer.VALUE:
+                case BoolParserLexer.WORD:
                     isExpressionSatisfied = IsQuerySatisfied(tree.Text);
                     break;
                 default:

@@ -225,7 +225,7 @@ namespace WelbeVan
                 string errorMessage;
                 if (!Globals.GlobalDatabaseData.LoadDatabaseEvents(databaseToLoadEventsFor, out errorMessage))
                 {
-                    DialogResult result = MessageBox.Show(String.Format("Error loading events for database:\n{0}\n({1})", databaseToLoadEventsFor, errorMessage), "Error", MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
+                    DialogResult result = MessageBox.Show(String.Format("Error loading events for database:\n{0}\n({1})", databaseToLoadEventsFor.Path, errorMessage), "Error", MessageBoxButtons.OKCancel, MessageBoxIcon.Error);
 
                     if (result == DialogResult.Cancel)
                     {
@@ -272,13 +272,5 @@ namespace WelbeVan
                 _backgroundWorker.CancelAsync();
             }
         }
-    }
-
-    public enum ThreadType
-    {
-        FindSplitDatabasesAndPopulateTheirDateRanges,
-        LoadDatabaseEvents,
-        RemoveDatabases,
-        CalculateDataToPlot
     }
 }
