@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using SIL.FieldWorks.Common.Controls;
@@ -19,9 +20,10 @@ namespace WelbeVan.Tests
     {
         private static readonly string Parent = TestData.CreateParentWithTwoSplitMonths("window");
 
-        private static void WithOpenedDatabase(Action<MainForm, ChartControl> test)
+        private static void WithOpenedDatabase(Action<MainForm, ChartControl> test, int lastDaysToLoad = 30)
         {
             TestData.CreateMySqlForms();
+            Properties.Settings.Default.LastDaysToLoad = lastDaysToLoad;
             Ui.Run(() =>
             {
                 MainForm mainForm = new MainForm(new[] { Parent });
@@ -171,6 +173,20 @@ namespace WelbeVan.Tests
         }
 
         [Fact]
+        public void TheDisplayedRangeSpansEventsAndFormsUnlessTheUserChoseOne()
+        {
+            WithOpenedDatabase((mainForm, chart) =>
+            {
+                Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), Globals.ChartProperties.DisplayedDataStart);
+                Assert.Equal(new DateTime(2026, 12, 4, 11, 30, 0), Globals.ChartProperties.DisplayedDataEnd);
+
+                Ui.Field<DateTimePicker>(mainForm, "_startDateTimePicker").Value = new DateTime(2026, 12, 2);
+                mainForm.OpenDatabase(Parent);
+                Assert.Equal(new DateTime(2026, 12, 2), Globals.ChartProperties.DisplayedDataStart);
+            }, 0);
+        }
+
+        [Fact]
         public void ChartLookFollowsTheControls()
         {
             WithOpenedDatabase((mainForm, chart) =>
@@ -261,6 +277,7 @@ namespace WelbeVan.Tests
 
                 // Mono hands the copied chart to other X clients only, so one of them is asked.
                 Ui.Click(mainForm, "_copyChartToolStripMenuItem");
+                Ui.DoEvents();
                 Process xclip = Process.Start(new ProcessStartInfo("xclip", "-o -selection clipboard -t TARGETS") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
                 while (!xclip.HasExited)
                 {
@@ -276,20 +293,41 @@ namespace WelbeVan.Tests
             WithOpenedDatabase((mainForm, chart) =>
             {
                 List<string> shown = new List<string>();
+                string exportFolder = Path.Combine(TestData.Root, "form-export");
+                if (Directory.Exists(exportFolder))
+                {
+                    Directory.Delete(exportFolder, true);
+                }
+                Directory.CreateDirectory(exportFolder);
                 Ui.WhenShown<ChartFormsForm>(chartFormsForm =>
                 {
                     ListView formList = Ui.Field<ListView>(chartFormsForm, "_formListView");
+                    MethodInfo onColumnClick = typeof(ListView).GetMethod("OnColumnClick", BindingFlags.Instance | BindingFlags.NonPublic);
+                    onColumnClick.Invoke(formList, new object[] { new ColumnClickEventArgs(2) });
+                    onColumnClick.Invoke(formList, new object[] { new ColumnClickEventArgs(2) });
                     Ui.Click(chartFormsForm, "_selectAllButton");
-                    shown.Add(chartFormsForm.Text + ": " + formList.Items.Count + " forms, " + formList.SelectedItems.Count + " selected");
+                    shown.Add(chartFormsForm.Text + ": " + formList.Items.Count + " forms, " + formList.SelectedItems.Count + " selected, newest first: " + (DateTime.Parse(formList.Items[0].SubItems[2].Text) > DateTime.Parse(formList.Items[1].SubItems[2].Text)));
+
+                    Ui.WhenShown<Form>(folderDialog =>
+                    {
+                        FolderBrowserDialog owner = (FolderBrowserDialog)folderDialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(folderDialog);
+                        owner.SelectedPath = exportFolder;
+                        folderDialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                        Ui.WhenShown<Form>(messageBox => messageBox.Close(), f => f.Text == "CSV Form Export");
+                    }, f => f.Text == "Browse For Folder");
+                    Ui.Click(chartFormsForm, "_exportSelectedFormsAsCsvButton");
                     chartFormsForm.Close();
                 });
                 Ui.Click(mainForm, "_viewAllFormsToolStripMenuItem");
+                string[] csvLines = File.ReadAllLines(Directory.GetFiles(exportFolder, "Patient Report_*.csv").Single());
+                Assert.Equal("\"Last Updated Time\",\"Priority\",\"Symptoms\"", csvLines[0]);
+                Assert.Equal(3, csvLines.Length);
 
                 // A right click on the 12 PM column, the hour of form 10's first save.
                 Axis axisX = chart.ChartAreas[0].AxisX;
                 double pixelsPerPoint = 1 / (axisX.PixelPositionToValue(1) - axisX.PixelPositionToValue(0));
                 int x = (int)((13 - axisX.PixelPositionToValue(0)) * pixelsPerPoint);
-                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Right, 1, x, 100, 0) });
                 Ui.Field<ContextMenuStrip>(mainForm, "_chartContextMenuStrip").Close();
                 Ui.WhenShown<ChartFormsForm>(chartFormsForm =>
@@ -299,7 +337,7 @@ namespace WelbeVan.Tests
                 });
                 Ui.Click(mainForm, "_viewFormsToolStripMenuItem");
 
-                Assert.Equal(new[] { "Showing All Forms: 2 forms, 2 selected", "Showing 12 PM Forms: 1 forms" }, shown.ToArray());
+                Assert.Equal(new[] { "Showing All Forms: 2 forms, 2 selected, newest first: True", "Showing 12 PM Forms: 1 forms" }, shown.ToArray());
             });
         }
 

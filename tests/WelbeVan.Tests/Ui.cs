@@ -65,12 +65,12 @@ namespace WelbeVan.Tests
         /// <summary>
         /// Once a window of type T is shown (a modal dialog the next step opens), act runs on it.
         /// </summary>
-        public static void WhenShown<T>(Action<T> act) where T : Form
+        public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && (match == null || match(f)));
                 if (form != null)
                 {
                     timer.Stop();
