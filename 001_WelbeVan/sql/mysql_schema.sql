@@ -29,6 +29,7 @@ CREATE TABLE IF NOT EXISTS form_save_events (
 
 CREATE TABLE IF NOT EXISTS form_fields (
     id INT AUTO_INCREMENT PRIMARY KEY,
+    guid CHAR(36),
     save_event_id INT NOT NULL,
     name VARCHAR(255) NOT NULL
 );

@@ -144,7 +144,7 @@ namespace WelbeVan
         /// "host:path" (or "host/port:path") path as Firebird reads it, any other path on this
         /// machine's server. Throws when the database cannot be opened.
         /// </summary>
-        private FbConnection OpenFirebirdConnection(string path)
+        internal static FbConnection OpenFirebirdConnection(string path)
         {
             if (path.StartsWith(@"\\"))
             {

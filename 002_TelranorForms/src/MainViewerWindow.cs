@@ -760,6 +760,15 @@ namespace Telranor.Forms
 
         void OpenFormBySaveEventGuid(string saveEventGuid)
         {
+            string formGuid = _databaseManager?.GetFormGuidBySaveEventGuid(saveEventGuid);
+            if (formGuid != null)
+            {
+                OpenFormByIdOrGuid(formGuid);
+            }
+            else
+            {
+                UpdateLoadingStatusWindow(LoadingStatusWindow.Status.LoadError);
+            }
         }
 
         void CloseFileCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -1104,7 +1113,7 @@ namespace Telranor.Forms
         {
             var printerLibrary = new PrinterLibrary();
             printerLibrary.PrintQueStatusChanged += _printerLibrary_PrintQueStatusChangedHandler;
-            printerLibrary.LoadPrinters("C:\\CAREpoint\\CPConfig.xml");
+            printerLibrary.LoadPrinters(Settings.DEFAULT_CP_CONGIF_PATH);
 
             return printerLibrary;
         }
