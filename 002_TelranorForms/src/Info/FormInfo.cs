@@ -23,20 +23,6 @@ namespace Telranor.Forms
         #region Public Functions
 
         /// <summary>
-        /// A new, empty form of the template.
-        /// </summary>
-        public static FormInfo Create(FormTemplate template, IEnumerable<string> requiredFields)
-        {
-            FormInfo formInfo = new FormInfo
-            {
-                Template = template,
-                Data = new FormInstance { Guid = Guid.NewGuid(), TemplateGuid = template.Guid, TemplateRevision = template.Revision, DateAdded = DateTime.UtcNow }
-            };
-            formInfo.RequiredFields.AddRange(requiredFields);
-            return formInfo;
-        }
-
-        /// <summary>
         /// The template's fields first, then any field only the saves hold.
         /// </summary>
         public List<string> GetFieldNames()
@@ -118,8 +104,7 @@ namespace Telranor.Forms
                 TemplateRevision = formInfo.Template.Revision,
                 DateAdded = FromText((string)dataElement.Attribute("dateAdded"))
             };
-            formInfo.RequiredFields.AddRange(formElement.Element("template").Elements("field")
-                .Where(f => (bool?)f.Attribute("required") == true).Select(f => (string)f.Attribute("name")));
+            formInfo.RequiredFields.AddRange(GetRequiredFields(formElement.Element("template")));
 
             foreach (XElement saveElement in dataElement.Elements("saveEvent"))
             {
@@ -178,8 +163,7 @@ namespace Telranor.Forms
             FormInfo formInfo = new FormInfo { Template = template };
             if (!string.IsNullOrEmpty(templateXml))
             {
-                formInfo.RequiredFields.AddRange(XElement.Parse(templateXml).Elements("field")
-                    .Where(f => (bool?)f.Attribute("required") == true).Select(f => (string)f.Attribute("name")));
+                formInfo.RequiredFields.AddRange(GetRequiredFields(XElement.Parse(templateXml)));
             }
             formInfo.Data = new FormInstance
             {
@@ -231,6 +215,11 @@ namespace Telranor.Forms
         #endregion
 
         #region Private Functions
+
+        private static IEnumerable<string> GetRequiredFields(XElement templateElement)
+        {
+            return templateElement.Elements("field").Where(f => (bool?)f.Attribute("required") == true).Select(f => (string)f.Attribute("name"));
+        }
 
         private static string ToText(DateTime time)
         {

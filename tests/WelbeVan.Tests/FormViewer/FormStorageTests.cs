@@ -15,7 +15,12 @@ namespace WelbeVan.Tests.FormViewer
             FormTemplate template = new FormTemplate { IsNewTemplate = true, Guid = Guid.NewGuid(), Revision = 1, FormName = formName };
             template.Fields.Add(new Field { Name = "Priority" });
             template.Fields.Add(new Field { Name = "Symptoms" });
-            FormInfo formInfo = FormInfo.Create(template, new[] { "Priority" });
+            FormInfo formInfo = new FormInfo
+            {
+                Template = template,
+                Data = new FormInstance { Guid = Guid.NewGuid(), TemplateGuid = template.Guid, TemplateRevision = template.Revision, DateAdded = DateTime.UtcNow }
+            };
+            formInfo.RequiredFields.Add("Priority");
             formInfo.AddSaveEvent(new Dictionary<string, string> { { "Priority", "4" }, { "Symptoms", "Cough|Fever" } }, "amy");
             return formInfo;
         }
