@@ -140,13 +140,14 @@ namespace WelbeVan
         #region Private Functions
 
         /// <summary>
-        /// Opens the database through the Firebird server: a UNC path through its local copy, a
-        /// "host:path" (or "host/port:path") path as Firebird reads it, any other path on this
-        /// machine's server. Throws when the database cannot be opened.
+        /// Opens the database through the Firebird server: a UNC path through its local copy (read
+        /// only, so a caller that writes opens the path itself), a "host:path" (or
+        /// "host/port:path") path as Firebird reads it, any other path on this machine's server.
+        /// Throws when the database cannot be opened.
         /// </summary>
-        internal static FbConnection OpenFirebirdConnection(string path)
+        internal static FbConnection OpenFirebirdConnection(string path, bool forWriting = false)
         {
-            if (path.StartsWith(@"\\"))
+            if (path.StartsWith(@"\\") && !forWriting)
             {
                 string localCopy = LocalCacheResolver.EnsureLocalCacheCopy(path);
                 if (localCopy == null)

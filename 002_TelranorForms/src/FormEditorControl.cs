@@ -36,6 +36,7 @@ namespace Telranor.Forms
         private readonly Dictionary<string, TextBox> _fieldTextBoxes = new Dictionary<string, TextBox>();
         private string _formName;
         private bool _isShowing;
+        private bool _isLocked;
 
         public event Action FieldChanged;
 
@@ -58,7 +59,7 @@ namespace Telranor.Forms
                 foreach (string fieldName in formInfo.GetFieldNames())
                 {
                     Children.Add(new Label { Content = fieldName + (formInfo.RequiredFields.Contains(fieldName) ? " *" : "") });
-                    TextBox textBox = new TextBox { Text = values.TryGetValue(fieldName, out string value) ? value : "" };
+                    TextBox textBox = new TextBox { Text = values.TryGetValue(fieldName, out string value) ? value : "", IsReadOnly = _isLocked };
                     textBox.TextChanged += (sender, e) =>
                     {
                         if (!_isShowing)
@@ -83,8 +84,12 @@ namespace Telranor.Forms
             return _fieldTextBoxes.ToDictionary(f => f.Key, f => f.Value.Text);
         }
 
+        /// <summary>
+        /// Locks or unlocks the fields shown now and those of every form shown later.
+        /// </summary>
         internal void LockEditing(bool lockEditing)
         {
+            _isLocked = lockEditing;
             foreach (TextBox textBox in _fieldTextBoxes.Values)
             {
                 textBox.IsReadOnly = lockEditing;

@@ -16,7 +16,8 @@ namespace Telranor.Forms
 
     /// <summary>
     /// The viewer's settings, kept between runs in the data directory by Save(). The "key=value"
-    /// words of the command line override stored values for this run only.
+    /// words of the command line whose keys are in _commandKeys override stored values for this
+    /// run only.
     /// </summary>
     public static class Settings
     {
@@ -25,7 +26,7 @@ namespace Telranor.Forms
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
         /// <summary>
-        /// Command-line keys that name a setting by another name.
+        /// The command-line keys that may override a setting, and the setting each one names.
         /// </summary>
         private static readonly Dictionary<string, string> _commandKeys = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
@@ -68,8 +69,12 @@ namespace Telranor.Forms
                 _overrides.Clear();
                 foreach (string pair in _commandArgKeyValueString.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where(p => p.Contains('=')))
                 {
-                    string key = pair.Substring(0, pair.IndexOf('='));
-                    _overrides[_commandKeys.TryGetValue(key, out string name) ? name : key] = pair.Substring(pair.IndexOf('=') + 1);
+                    // Only the keys the viewer knows override a setting, so no word of the command
+                    // line can empty a password.
+                    if (_commandKeys.TryGetValue(pair.Substring(0, pair.IndexOf('=')), out string name))
+                    {
+                        _overrides[name] = pair.Substring(pair.IndexOf('=') + 1);
+                    }
                 }
             }
         }

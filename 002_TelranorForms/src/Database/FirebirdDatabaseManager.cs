@@ -9,7 +9,8 @@ namespace Telranor.Forms
 {
     /// <summary>
     /// Reads and writes forms in a Firebird database's form tables, opened as WelbeVan's
-    /// DatabaseReader opens it. Firebird forms are known by GUID only.
+    /// DatabaseReader opens a database it writes: the one named, never a local copy. Firebird
+    /// forms are known by GUID only.
     /// </summary>
     internal class FirebirdDatabaseManager : IDatabaseManager
     {
@@ -33,7 +34,7 @@ namespace Telranor.Forms
             _databasePath = databasePath;
             try
             {
-                using (DatabaseReader.OpenFirebirdConnection(databasePath))
+                using (DatabaseReader.OpenFirebirdConnection(databasePath, true))
                 {
                     return true;
                 }
@@ -106,10 +107,12 @@ namespace Telranor.Forms
 
         private void SaveTemplate(FbConnection connection, FbTransaction transaction, FormInfo formInfo)
         {
-            ExecuteNonQuery(connection, transaction, "UPDATE OR INSERT INTO FORM_TEMPLATES (GUID, REVISION, FORM_NAME, TEMPLATE_XML, DATE_CREATED, DATE_ADDED) " +
-                "VALUES (@guid, @revision, @form_name, @template_xml, @date_created, @date_added) MATCHING (GUID, REVISION)",
+            // A revision already stored is kept as it is.
+            ExecuteNonQuery(connection, transaction, "MERGE INTO FORM_TEMPLATES t USING RDB$DATABASE ON t.GUID = @guid AND t.REVISION = @revision " +
+                "WHEN NOT MATCHED THEN INSERT (GUID, REVISION, FORM_NAME, TEMPLATE_XML, DATE_CREATED, DATE_ADDED) " +
+                "VALUES (@guid, @revision, @form_name, @template_xml, @date_created, @date_added)",
                 "@guid", formInfo.Template.Guid.ToString(), "@revision", formInfo.Template.Revision, "@form_name", formInfo.Template.FormName,
-                "@template_xml", formInfo.TemplateToXml().ToString(), "@date_created", formInfo.Data.DateAdded, "@date_added", DateTime.UtcNow);
+                "@template_xml", formInfo.TemplateToXml().ToString(), "@date_created", formInfo.Template.DateCreated, "@date_added", DateTime.UtcNow);
         }
 
         /// <summary>
@@ -119,7 +122,7 @@ namespace Telranor.Forms
         {
             try
             {
-                using (FbConnection connection = DatabaseReader.OpenFirebirdConnection(_databasePath))
+                using (FbConnection connection = DatabaseReader.OpenFirebirdConnection(_databasePath, true))
                 using (FbTransaction transaction = connection.BeginTransaction())
                 {
                     work(connection, transaction);

@@ -119,7 +119,7 @@ namespace Telranor.Forms
             return CreateCommand("INSERT IGNORE INTO form_templates (guid, revision, form_name, template_xml, date_created, date_added) " +
                 "VALUES (@guid, @revision, @form_name, @template_xml, @date_created, @date_added)",
                 "@guid", formInfo.Template.Guid.ToString(), "@revision", formInfo.Template.Revision, "@form_name", formInfo.Template.FormName,
-                "@template_xml", formInfo.TemplateToXml().ToString(), "@date_created", formInfo.Data.DateAdded, "@date_added", DateTime.UtcNow);
+                "@template_xml", formInfo.TemplateToXml().ToString(), "@date_created", formInfo.Template.DateCreated, "@date_added", DateTime.UtcNow);
         }
 
         private static SqlCommandInfo CreateCommand(string sqlText, params object[] namesAndValues)

@@ -78,6 +78,7 @@ namespace Telranor.Forms
         {
             return new XElement("template",
                 new XAttribute("guid", Template.Guid), new XAttribute("revision", Template.Revision), new XAttribute("name", Template.FormName ?? ""),
+                new XAttribute("dateCreated", ToText(Template.DateCreated)),
                 Template.Fields.Select(f => new XElement("field", new XAttribute("name", f.Name), new XAttribute("required", RequiredFields.Contains(f.Name)))));
         }
 
@@ -128,14 +129,19 @@ namespace Telranor.Forms
             return formInfo;
         }
 
+        /// <summary>
+        /// A template that does not say when it was made counts as made now.
+        /// </summary>
         public static FormTemplate TemplateFromXml(XElement templateElement)
         {
+            string dateCreated = (string)templateElement.Attribute("dateCreated");
             FormTemplate template = new FormTemplate
             {
                 IsNewTemplate = true,
                 Guid = Guid.Parse((string)templateElement.Attribute("guid")),
                 Revision = (int)templateElement.Attribute("revision"),
-                FormName = (string)templateElement.Attribute("name")
+                FormName = (string)templateElement.Attribute("name"),
+                DateCreated = dateCreated == null ? DateTime.UtcNow : FromText(dateCreated)
             };
             template.Fields.AddRange(templateElement.Elements("field").Select(f => new Field { Name = (string)f.Attribute("name") }));
 

@@ -21,7 +21,10 @@ namespace Telranor.Printing
         {
             try
             {
+                LayOut(form);
                 PrintVisual(form, form.GetFormName(), printerName, printerServer);
+                // The window then lays the form out again at its own width.
+                (VisualTreeHelper.GetParent(form) as UIElement)?.InvalidateMeasure();
             }
             catch (Exception exception)
             {
@@ -37,10 +40,19 @@ namespace Telranor.Printing
         {
             FormView form = new FormView();
             form.Show(FormInfo.FromXml(XElement.Load(filePath)));
+            LayOut(form);
+            PrintVisual(form, form.GetFormName(), printerName, printerServer);
+        }
+
+        /// <summary>
+        /// A form shown in the same step as it is printed has no layout yet: measure and arrange
+        /// it at the printed width first.
+        /// </summary>
+        private static void LayOut(FormView form)
+        {
             form.Measure(new Size(800, double.PositiveInfinity));
             form.Arrange(new Rect(form.DesiredSize));
             form.UpdateLayout();
-            PrintVisual(form, form.GetFormName(), printerName, printerServer);
         }
 
         private static void PrintVisual(Visual visual, string description, string printerName, string printerServer)

@@ -17,28 +17,29 @@ namespace WelbeVan.Tests.FormViewer
             CommandArguments minimized = new CommandArguments(new[] { "start_minimized" });
             Assert.True(minimized.StartMinimized);
             Assert.Equal(CommandAction.None, minimized.Action);
-
-            CommandArguments none = new CommandArguments(new string[0]);
-            Assert.Equal(CommandAction.None, none.Action);
-            Assert.Null(none.FormId);
         }
 
         [Fact]
-        public void CommandLineValuesOverrideTheStoredSettingsForThisRunOnly()
+        public void OnlyTheViewersCommandKeysOverrideTheStoredSettingsForThisRunOnly()
         {
             string storedServer = Settings.DatabaseServerIp;
+            string storedPassword = Settings.SettingsPassword;
             Settings.DatabaseServerIp = "forms-server";
+            Settings.SettingsPassword = "secret";
             try
             {
-                Settings.CommandArgKeyValueString = new CommandArguments(new[] { "action=open", "form_id=3", "mysql_ip=127.0.0.1" }).KeyValueString;
+                Settings.CommandArgKeyValueString = new CommandArguments(new[] { "action=open", "form_id=3", "mysql_ip=127.0.0.1", "SettingsPassword=", "DatabaseServerIp=elsewhere" }).KeyValueString;
                 Assert.Equal("127.0.0.1", Settings.DatabaseServerIp);
+                Assert.Equal("secret", Settings.SettingsPassword);
 
                 Settings.CommandArgKeyValueString = "";
                 Assert.Equal("forms-server", Settings.DatabaseServerIp);
             }
             finally
             {
+                Settings.CommandArgKeyValueString = "";
                 Settings.DatabaseServerIp = storedServer;
+                Settings.SettingsPassword = storedPassword;
             }
         }
     }

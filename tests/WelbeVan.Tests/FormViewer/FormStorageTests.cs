@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using FirebirdSql.Data.FirebirdClient;
 using Telranor.Forms;
 using Telranor.Printing;
 using Xunit;
@@ -12,7 +13,7 @@ namespace WelbeVan.Tests.FormViewer
     {
         private static FormInfo NewForm(string formName)
         {
-            FormTemplate template = new FormTemplate { IsNewTemplate = true, Guid = Guid.NewGuid(), Revision = 1, FormName = formName };
+            FormTemplate template = new FormTemplate { IsNewTemplate = true, Guid = Guid.NewGuid(), Revision = 1, FormName = formName, DateCreated = new DateTime(2026, 11, 2, 9, 0, 0) };
             template.Fields.Add(new Field { Name = "Priority" });
             template.Fields.Add(new Field { Name = "Symptoms" });
             FormInfo formInfo = new FormInfo
@@ -68,6 +69,22 @@ namespace WelbeVan.Tests.FormViewer
             FormInfo loaded = database.LoadForm(saved.Data.Guid.ToString());
             Assert.Equal(2, loaded.Data.SaveEvents.Count);
             Assert.Equal("1", loaded.GetCurrentValues()["Priority"]);
+
+            // The stored revision of the template is kept when a changed copy of it is opened.
+            saved.Template.FormName = "Transfer (changed)";
+            saved.Template.DateCreated = DateTime.UtcNow;
+            Assert.True(database.SaveTemplate(saved));
+            using (FbConnection connection = new FbConnection(TestData.FirebirdConnectionString(path)))
+            using (FbCommand command = new FbCommand("SELECT FORM_NAME, DATE_CREATED FROM FORM_TEMPLATES", connection))
+            {
+                connection.Open();
+                using (FbDataReader reader = command.ExecuteReader())
+                {
+                    Assert.True(reader.Read());
+                    Assert.Equal("Transfer " + new DateTime(2026, 11, 2, 9, 0, 0), reader.GetString(0) + " " + reader.GetDateTime(1));
+                    Assert.False(reader.Read());
+                }
+            }
 
             Properties.Settings.Default.UseFirebirdForms = true;
             try
