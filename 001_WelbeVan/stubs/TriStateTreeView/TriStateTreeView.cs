@@ -36,7 +36,7 @@ namespace SIL.FieldWorks.Common.Controls
         /// </summary>
         public void SetChecked(TreeNode node, CheckState state)
         {
-            var changedNodes = new List<TreeNode>();
+            List<TreeNode> changedNodes = new List<TreeNode>();
             SetSubtreeState(node, state, changedNodes);
             for (TreeNode parent = node.Parent; parent != null; parent = parent.Parent)
             {
@@ -96,14 +96,17 @@ namespace SIL.FieldWorks.Common.Controls
 
         private static Image DrawBox(CheckState state)
         {
-            var bitmap = new Bitmap(16, 16);
+            Bitmap bitmap = new Bitmap(16, 16);
             using (Graphics graphics = Graphics.FromImage(bitmap))
             {
                 graphics.FillRectangle(Brushes.White, 2, 2, 12, 12);
                 graphics.DrawRectangle(Pens.Black, 2, 2, 12, 12);
                 if (state == CheckState.Checked)
                 {
-                    graphics.DrawLines(new Pen(Color.Black, 2), new[] { new Point(4, 8), new Point(7, 11), new Point(12, 4) });
+                    using (Pen pen = new Pen(Color.Black, 2))
+                    {
+                        graphics.DrawLines(pen, new[] { new Point(4, 8), new Point(7, 11), new Point(12, 4) });
+                    }
                 }
                 else if (state == CheckState.GrayChecked)
                 {

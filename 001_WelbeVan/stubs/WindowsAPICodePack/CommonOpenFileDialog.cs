@@ -6,20 +6,22 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 {
     public enum CommonFileDialogResult
     {
-        None,
         Ok,
         Cancel
     }
 
     public class CommonOpenFileDialog
     {
+        /// <summary>
+        /// Set by the caller; this picker always picks a folder.
+        /// </summary>
         public bool IsFolderPicker { get; set; }
 
         public string FileName { get; private set; }
 
         public CommonFileDialogResult ShowDialog()
         {
-            using (var dialog = new FolderBrowserDialog())
+            using (FolderBrowserDialog dialog = new FolderBrowserDialog())
             {
                 if (dialog.ShowDialog() != DialogResult.OK)
                 {
