@@ -58,12 +58,12 @@ namespace WelbeVan
             this._chartContextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
             this._openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this._colorDialog = new System.Windows.Forms.ColorDialog();
-            System.Windows.Forms.Label _displayLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label _breakdownLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label _startLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label _endLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label _titleLabel = new System.Windows.Forms.Label();
-            System.Windows.Forms.Label _chartTypeLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label displayLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label breakdownLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label startLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label endLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label titleLabel = new System.Windows.Forms.Label();
+            System.Windows.Forms.Label chartTypeLabel = new System.Windows.Forms.Label();
             this._menuStrip.SuspendLayout();
             this._toolStrip.SuspendLayout();
             this._mainSplitContainer.SuspendLayout();
@@ -260,51 +260,51 @@ namespace WelbeVan
             // _chartSettingsPanel
             // 
             this._chartSettingsPanel.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._chartSettingsPanel.Controls.AddRange(new System.Windows.Forms.Control[] { _displayLabel, this._displayComboBox, _breakdownLabel, this._breakdownComboBox, _startLabel, this._startDateTimePicker, _endLabel, this._endDateTimePicker, _titleLabel, this._titleTextBox, _chartTypeLabel, this._chartTypeComboBox, this._seriesColorButton, this._enable3dCheckBox, this._showLabelsCheckBox });
+            this._chartSettingsPanel.Controls.AddRange(new System.Windows.Forms.Control[] { displayLabel, this._displayComboBox, breakdownLabel, this._breakdownComboBox, startLabel, this._startDateTimePicker, endLabel, this._endDateTimePicker, titleLabel, this._titleTextBox, chartTypeLabel, this._chartTypeComboBox, this._seriesColorButton, this._enable3dCheckBox, this._showLabelsCheckBox });
             this._chartSettingsPanel.Name = "_chartSettingsPanel";
             this._chartSettingsPanel.Padding = new System.Windows.Forms.Padding(6);
             // 
-            // _displayLabel
+            // displayLabel
             // 
-            _displayLabel.AutoSize = true;
-            _displayLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _displayLabel.Name = "_displayLabel";
-            _displayLabel.Text = "Display:";
+            displayLabel.AutoSize = true;
+            displayLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            displayLabel.Name = "displayLabel";
+            displayLabel.Text = "Display:";
             // 
-            // _breakdownLabel
+            // breakdownLabel
             // 
-            _breakdownLabel.AutoSize = true;
-            _breakdownLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _breakdownLabel.Name = "_breakdownLabel";
-            _breakdownLabel.Text = "Breakdown By:";
+            breakdownLabel.AutoSize = true;
+            breakdownLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            breakdownLabel.Name = "breakdownLabel";
+            breakdownLabel.Text = "Breakdown By:";
             // 
-            // _startLabel
+            // startLabel
             // 
-            _startLabel.AutoSize = true;
-            _startLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _startLabel.Name = "_startLabel";
-            _startLabel.Text = "Start:";
+            startLabel.AutoSize = true;
+            startLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            startLabel.Name = "startLabel";
+            startLabel.Text = "Start:";
             // 
-            // _endLabel
+            // endLabel
             // 
-            _endLabel.AutoSize = true;
-            _endLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _endLabel.Name = "_endLabel";
-            _endLabel.Text = "End:";
+            endLabel.AutoSize = true;
+            endLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            endLabel.Name = "endLabel";
+            endLabel.Text = "End:";
             // 
-            // _titleLabel
+            // titleLabel
             // 
-            _titleLabel.AutoSize = true;
-            _titleLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _titleLabel.Name = "_titleLabel";
-            _titleLabel.Text = "Title:";
+            titleLabel.AutoSize = true;
+            titleLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            titleLabel.Name = "titleLabel";
+            titleLabel.Text = "Title:";
             // 
-            // _chartTypeLabel
+            // chartTypeLabel
             // 
-            _chartTypeLabel.AutoSize = true;
-            _chartTypeLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
-            _chartTypeLabel.Name = "_chartTypeLabel";
-            _chartTypeLabel.Text = "Chart Type:";
+            chartTypeLabel.AutoSize = true;
+            chartTypeLabel.Margin = new System.Windows.Forms.Padding(3, 7, 0, 3);
+            chartTypeLabel.Name = "chartTypeLabel";
+            chartTypeLabel.Text = "Chart Type:";
             // 
             // _displayComboBox
             // 

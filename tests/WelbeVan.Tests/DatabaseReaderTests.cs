@@ -52,8 +52,8 @@ namespace WelbeVan.Tests
         {
             string parent = TestData.CreateParentWithTwoSplitMonths("mysqlforms");
             TestData.CreateMySqlForms();
-            DateTime firstSave = new DateTime(2026, 12, 1, 12, 0, 0, DateTimeKind.Utc).ToLocalTime();
-            DateTime lastSave = new DateTime(2026, 12, 3, 8, 0, 0, DateTimeKind.Utc).ToLocalTime();
+            DateTime firstSave = TestData.FirstFormSave.ToLocalTime();
+            DateTime lastSave = TestData.LastFormSave.ToLocalTime();
 
             Assert.True(new DatabaseReader().GetFormTimeRange(parent, out DateTime formStart, out DateTime formEnd));
             Assert.Equal(firstSave, formStart);
@@ -86,21 +86,22 @@ namespace WelbeVan.Tests
         {
             string templateGuid = Guid.NewGuid().ToString(), formGuid = Guid.NewGuid().ToString();
             string saveGuid = Guid.NewGuid().ToString(), fieldGuid = Guid.NewGuid().ToString();
+            DateTime templateDate = new DateTime(2026, 11, 1), saveDate = new DateTime(2026, 12, 5, 10, 0, 0);
             string path = TestData.CreateFirebirdDatabase(Path.Combine(TestData.Root, "firebirdforms", "forms.gdb"),
-                $"INSERT INTO FORM_TEMPLATES VALUES ('{templateGuid}', 2, 'Transfer', NULL, '2026-11-01 00:00:00', '2026-11-01 00:00:00')",
-                $"INSERT INTO FORM_INSTANCES VALUES ('{formGuid}', '{templateGuid}', 2, '2026-12-05 10:00:00')",
-                $"INSERT INTO FORM_SAVE_EVENTS VALUES ('{saveGuid}', '{formGuid}', 'amy', '2026-12-05 10:00:00', '2026-12-05 10:00:00')",
-                $"INSERT INTO FORM_FIELDS VALUES ('{fieldGuid}', '{saveGuid}', 'Unit')",
-                $"INSERT INTO FORM_FIELD_VALUES VALUES ('{Guid.NewGuid()}', '{fieldGuid}', 'Medic 7')",
-                "INSERT INTO FORM_TEMPLATE VALUES (1, 'FIRST_AID')",
-                "CREATE TABLE FIRST_AID (ID INTEGER, CTIME TIMESTAMP, SOURCE_ID INTEGER, REV INTEGER, CALL_ID INTEGER, INJURY VARCHAR(50))",
-                "INSERT INTO FIRST_AID VALUES (4, '2026-12-06 13:00:00', 0, 1, 0, 'Burn|Cut')");
+                TestData.Insert("FORM_TEMPLATES", templateGuid, 2, "Transfer", null, templateDate, templateDate),
+                TestData.Insert("FORM_INSTANCES", formGuid, templateGuid, 2, saveDate),
+                TestData.Insert("FORM_SAVE_EVENTS", saveGuid, formGuid, "amy", saveDate, saveDate),
+                TestData.Insert("FORM_FIELDS", fieldGuid, saveGuid, "Unit"),
+                TestData.Insert("FORM_FIELD_VALUES", Guid.NewGuid().ToString(), fieldGuid, "Medic 7"),
+                TestData.Insert("FORM_TEMPLATE", 1, "FIRST_AID"),
+                ("CREATE TABLE FIRST_AID (ID INTEGER, CTIME TIMESTAMP, SOURCE_ID INTEGER, REV INTEGER, CALL_ID INTEGER, INJURY VARCHAR(50))", new object[0]),
+                TestData.Insert("FIRST_AID", 4, new DateTime(2026, 12, 6, 13, 0, 0), 0, 1, 0, "Burn|Cut"));
 
             Properties.Settings.Default.UseFirebirdForms = true;
             try
             {
                 Assert.True(new DatabaseReader().GetFormTimeRange(path, out DateTime formStart, out _));
-                Assert.Equal(new DateTime(2026, 12, 5, 10, 0, 0, DateTimeKind.Utc).ToLocalTime(), formStart);
+                Assert.Equal(DateTime.SpecifyKind(saveDate, DateTimeKind.Utc).ToLocalTime(), formStart);
 
                 Database database = Load(path, false);
                 Assert.Equal(new[] { "FIRST AID", "Transfer" }, database.FormTemplates.Select(t => t.FormName));

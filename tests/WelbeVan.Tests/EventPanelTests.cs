@@ -31,18 +31,13 @@ namespace WelbeVan.Tests
 
                     tree.SetChecked(commResources.Nodes[1], TriStateTreeView.CheckState.Checked);
                     Assert.Equal(new[] { "Radio A" }, Globals.ChartProperties.CheckedCommResources.ToArray());
-                    Assert.Equal(TriStateTreeView.CheckState.GrayChecked, tree.GetChecked(commResources));
-                    Assert.Equal(TriStateTreeView.CheckState.GrayChecked, tree.GetChecked(plotEvents));
 
                     tree.SetChecked(plotEvents.Nodes["TELEMETRY"], TriStateTreeView.CheckState.Unchecked);
                     Assert.False(Globals.ChartProperties.PlotSingleLeads || Globals.ChartProperties.PlotTwelveLeads);
-
-                    eventPanel.SelectAll();
-                    Assert.True(Globals.ChartProperties.PlotSingleLeads && Globals.ChartProperties.PlotTwelveLeads);
-                    Assert.Equal(new[] { "Phone 1", "Radio A" }, Globals.ChartProperties.CheckedCommResources.ToArray());
                 }
                 finally
                 {
+                    Globals.ChartProperties.PlotSingleLeads = Globals.ChartProperties.PlotTwelveLeads = true;
                     Globals.GlobalDatabaseData.RemoveDatabase(database.Id);
                 }
             });

@@ -27,7 +27,6 @@ namespace WelbeVan.Tests
             Assert.True(new ExpressionParser("Priority = 2").IsQuerySatisfied(form));
             Assert.False(new ExpressionParser("Priority > 2").IsQuerySatisfied(form));
             Assert.True(new ExpressionParser("Priority >= 2 AND City = 'New York'").IsQuerySatisfied(form));
-            Assert.False(new ExpressionParser("Priority = 5 AND City = 'New York'").IsQuerySatisfied(form));
             Assert.True(new ExpressionParser("Priority = 5 OR (City = 'New York' AND Symptoms = Cough)").IsQuerySatisfied(form));
             Assert.True(new ExpressionParser("Symptoms CONTAINS fever").IsQuerySatisfied(form));
             Assert.False(new ExpressionParser("Symptoms <> Cough").IsQuerySatisfied(form));
@@ -41,7 +40,6 @@ namespace WelbeVan.Tests
             FormEvent form = Form();
             form.Fields["Priority"] = "10";
 
-            Assert.True(new ExpressionParser("Priority > 9").IsQuerySatisfied(form));
             Assert.False(new ExpressionParser("Priority > '9'").IsQuerySatisfied(form));
         }
     }

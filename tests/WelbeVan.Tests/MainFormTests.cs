@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using SIL.FieldWorks.Common.Controls;
@@ -20,9 +21,31 @@ namespace WelbeVan.Tests
     {
         private static readonly string Parent = TestData.CreateParentWithTwoSplitMonths("window");
 
-        private static void WithOpenedDatabase(Action<MainForm, ChartControl> test, int lastDaysToLoad = 30)
+        /// <summary>
+        /// The local times of the ten events of the last 30 days: eight from Firebird, stored in
+        /// local time, then the two MySQL forms, stored in UTC.
+        /// </summary>
+        private static readonly DateTime[] EventsOfTheLast30Days =
+        {
+            new DateTime(2026, 11, 15, 20, 0, 0), new DateTime(2026, 11, 16, 11, 0, 0), new DateTime(2026, 12, 1, 10, 0, 0), new DateTime(2026, 12, 2, 14, 0, 0),
+            new DateTime(2026, 12, 3, 9, 0, 0), new DateTime(2026, 12, 3, 9, 30, 0), new DateTime(2026, 12, 4, 11, 0, 0), new DateTime(2026, 12, 4, 11, 30, 0),
+            TestData.FirstFormSave.ToLocalTime(), TestData.SecondFormSave.ToLocalTime()
+        };
+
+        private static double[] CountEvents(int bucketCount, Func<DateTime, int, bool> isInBucket)
+        {
+            return Enumerable.Range(0, bucketCount).Select(bucket => (double)EventsOfTheLast30Days.Count(time => isInBucket(time, bucket))).ToArray();
+        }
+
+        private static double[] Values(ChartControl chart)
+        {
+            return chart.Series[0].Points.Select(p => p.YValue).ToArray();
+        }
+
+        private static void WithOpenedDatabase(Action<MainForm, ChartControl> test, int lastDaysToLoad = 30, Action addForms = null)
         {
             TestData.CreateMySqlForms();
+            addForms?.Invoke();
             Properties.Settings.Default.LastDaysToLoad = lastDaysToLoad;
             Ui.Run(() =>
             {
@@ -86,9 +109,8 @@ namespace WelbeVan.Tests
 
                 // The last 30 days before the latest event: the October split is not loaded.
                 Assert.Equal(new DateTime(2026, 11, 4, 11, 30, 0), Globals.ChartProperties.DisplayedDataStart);
-                Assert.Equal(24, chart.Series[0].Points.Count);
+                Assert.Equal(CountEvents(24, (time, hour) => time.Hour == hour), Values(chart));
                 Assert.Equal("10 Total Events", TotalEvents(chart));
-                Assert.Equal(3, chart.Series[0].Points[11].YValue);
             });
         }
 
@@ -117,27 +139,35 @@ namespace WelbeVan.Tests
         [Fact]
         public void DisplayAndBreakdownChooseTheStatisticOrClearTheChart()
         {
-            WithOpenedDatabase((mainForm, chart) =>
+            Properties.Settings.Default.EnableAverageCallDurationCalculation = true;
+            try
             {
-                ComboBox display = Ui.Field<ComboBox>(mainForm, "_displayComboBox");
-                ComboBox breakdown = Ui.Field<ComboBox>(mainForm, "_breakdownComboBox");
+                WithOpenedDatabase((mainForm, chart) =>
+                {
+                    ComboBox display = Ui.Field<ComboBox>(mainForm, "_displayComboBox");
+                    ComboBox breakdown = Ui.Field<ComboBox>(mainForm, "_breakdownComboBox");
 
-                breakdown.SelectedItem = Constants.MONTH;
-                Assert.Equal(12, chart.Series[0].Points.Count);
-                Assert.Equal(new double[] { 2, 8 }, chart.Series[0].Points.Skip(10).Select(p => p.YValue).ToArray());
-                breakdown.SelectedItem = Constants.DAY_OF_WEEK;
-                Assert.Equal(7, chart.Series[0].Points.Count);
-                breakdown.SelectedItem = Constants.DATE;
-                Assert.Equal(31, chart.Series[0].Points.Count);
-                breakdown.SelectedItem = Constants.COMM_RESOURCE;
-                Assert.Equal(3, chart.Series[0].Points.Single(p => p.AxisLabel == "Phone 1").YValue + chart.Series[0].Points.Sum(p => p.YValue) - 1);
+                    breakdown.SelectedItem = Constants.MONTH;
+                    Assert.Equal(CountEvents(12, (time, month) => time.Month == month + 1), Values(chart));
+                    breakdown.SelectedItem = Constants.DAY_OF_WEEK;
+                    Assert.Equal(CountEvents(7, (time, day) => (int)time.DayOfWeek == day), Values(chart));
+                    breakdown.SelectedItem = Constants.DATE;
+                    Assert.Equal(CountEvents(31, (time, day) => time.Date == new DateTime(2026, 11, 4).AddDays(day)), Values(chart));
+                    breakdown.SelectedItem = Constants.COMM_RESOURCE;
+                    Assert.Equal(new[] { "Phone 1 1", "Phone 2 1", "Radio A 1" }, chart.Series[0].Points.Select(p => p.AxisLabel + " " + p.YValue));
 
-                display.SelectedItem = Constants.AVERAGE_CALL_DURATION;
-                Assert.NotEmpty(chart.Series[0].Points);
-                breakdown.SelectedItem = Constants.HOUR;
-                Assert.Empty(chart.Series[0].Points);
-                Assert.False(chart.Legends[0].Enabled);
-            });
+                    // Call 1 on Phone 1 lasts 65 seconds, call 2 on Radio A 30; the Phone 2 call has no audio.
+                    display.SelectedItem = Constants.AVERAGE_CALL_DURATION;
+                    Assert.Equal(new[] { "Phone 1 65", "Phone 2 0", "Radio A 30" }, chart.Series[0].Points.Select(p => p.AxisLabel + " " + p.YValue));
+                    breakdown.SelectedItem = Constants.HOUR;
+                    Assert.Empty(chart.Series[0].Points);
+                    Assert.False(chart.Legends[0].Enabled);
+                });
+            }
+            finally
+            {
+                Properties.Settings.Default.EnableAverageCallDurationCalculation = false;
+            }
         }
 
         [Fact]
@@ -175,15 +205,27 @@ namespace WelbeVan.Tests
         [Fact]
         public void TheDisplayedRangeSpansEventsAndFormsUnlessTheUserChoseOne()
         {
+            // A save of form 11 before the first event, in any time zone.
+            DateTime earlySave = new DateTime(2026, 11, 30, 12, 0, 0, DateTimeKind.Utc);
             WithOpenedDatabase((mainForm, chart) =>
             {
-                Assert.Equal(new DateTime(2026, 12, 1, 10, 0, 0), Globals.ChartProperties.DisplayedDataStart);
+                Assert.Equal(earlySave.ToLocalTime(), Globals.ChartProperties.DisplayedDataStart);
                 Assert.Equal(new DateTime(2026, 12, 4, 11, 30, 0), Globals.ChartProperties.DisplayedDataEnd);
 
                 Ui.Field<DateTimePicker>(mainForm, "_startDateTimePicker").Value = new DateTime(2026, 12, 2);
                 mainForm.OpenDatabase(Parent);
                 Assert.Equal(new DateTime(2026, 12, 2), Globals.ChartProperties.DisplayedDataStart);
-            }, 0);
+            }, 0, () => TestData.ExecuteMySql("INSERT INTO form_save_events (id, guid, form_id, author, date_created, date_added) VALUES (103, @p0, 11, 'bob', @p1, @p1)",
+                Guid.NewGuid().ToString(), earlySave));
+        }
+
+        private static byte[] SaveImage(ChartControl chart)
+        {
+            using (MemoryStream image = new MemoryStream())
+            {
+                chart.SaveImage(image, System.Drawing.Imaging.ImageFormat.Png);
+                return image.ToArray();
+            }
         }
 
         [Fact]
@@ -193,14 +235,14 @@ namespace WelbeVan.Tests
             {
                 Ui.Field<TextBox>(mainForm, "_titleTextBox").Text = "Calls per hour";
                 Ui.Field<ComboBox>(mainForm, "_chartTypeComboBox").SelectedItem = SeriesChartType.Bar;
-                Ui.Field<CheckBox>(mainForm, "_enable3dCheckBox").Checked = true;
                 Ui.Field<CheckBox>(mainForm, "_showLabelsCheckBox").Checked = true;
+                byte[] flat = SaveImage(chart);
+                Ui.Field<CheckBox>(mainForm, "_enable3dCheckBox").Checked = true;
 
                 Assert.Equal("Calls per hour", chart.Titles[0].Text);
                 Assert.Equal(SeriesChartType.Bar, chart.Series[0].ChartType);
-                Assert.Equal(System.Drawing.Color.SteelBlue, chart.Series[0].Color);
-                Assert.True(chart.ChartAreas[0].Area3DStyle.Enable3D);
                 Assert.True(chart.Series[0].IsValueShownAsLabel);
+                Assert.NotEqual(flat, SaveImage(chart));
             });
         }
 
@@ -247,7 +289,7 @@ namespace WelbeVan.Tests
                 }
 
                 string[] chartLines = File.ReadAllLines(chartCsv);
-                Assert.Equal(new[] { "Hour,Event Count", "12 AM,0" }, chartLines.Take(2).ToArray());
+                Assert.Equal(new[] { "Hour,Event Count", "12 AM," + EventsOfTheLast30Days.Count(time => time.Hour == 0) }, chartLines.Take(2).ToArray());
                 Assert.Equal(25, chartLines.Length);
                 string[] eventLines = File.ReadAllLines(eventsCsv);
                 Assert.StartsWith("Event Time,Event Type,Event Direction", eventLines[0]);
@@ -257,23 +299,38 @@ namespace WelbeVan.Tests
         }
 
         [Fact]
-        public void PrintShowsTheDateRangeAndQueryLegendOnlyForThePrintJob()
+        public void PrintsTheChartWithTheDateRangeAndQueryLegendAndCopiesIt()
         {
             WithOpenedDatabase((mainForm, chart) =>
             {
+                // The PDF printer writes each job into the PDF folder of the user who printed.
+                string pdfFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
+                DateTime printed = DateTime.Now.AddSeconds(-1);
                 Globals.GlobalDatabaseData.FormTemplates.Single().Query = "Priority = 5";
                 string legendWhilePrinting = null;
                 Ui.WhenShown<Form>(printDialog =>
                 {
                     legendWhilePrinting = chart.Titles[1].Visible + " " + chart.Titles[1].Text;
-                    printDialog.DialogResult = DialogResult.Cancel;
-                });
+                    printDialog.AcceptButton.PerformClick();
+                }, f => f != mainForm);
                 Ui.Click(mainForm, "_printChartToolStripMenuItem");
                 Globals.GlobalDatabaseData.FormTemplates.Single().Query = "";
 
                 Assert.StartsWith("True (" + Globals.ChartProperties.DisplayedDataStart, legendWhilePrinting);
                 Assert.EndsWith("\nPatient Report: [Priority = 5]", legendWhilePrinting);
                 Assert.False(chart.Titles[1].Visible);
+                // The page holds the chart as one image of the chart's size.
+                string pdf = null;
+                for (int wait = 0; wait < 300 && pdf == null; wait++)
+                {
+                    Ui.DoEvents();
+                    pdf = Directory.Exists(pdfFolder) ? Directory.GetFiles(pdfFolder, "*.pdf").FirstOrDefault(f => File.GetLastWriteTime(f) >= printed && new FileInfo(f).Length > 0) : null;
+                }
+                Assert.NotNull(pdf);
+                Thread.Sleep(1000);
+                Process pdfImages = Process.Start(new ProcessStartInfo("pdfimages", "-list \"" + pdf + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                string[] images = pdfImages.StandardOutput.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Skip(2).ToArray();
+                Assert.Equal("1 " + chart.Width + " " + chart.Height, string.Join(" ", images.Single().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Where((column, i) => i == 0 || i == 3 || i == 4)));
 
                 // Mono hands the copied chart to other X clients only, so one of them is asked.
                 Ui.Click(mainForm, "_copyChartToolStripMenuItem");
@@ -323,10 +380,11 @@ namespace WelbeVan.Tests
                 Assert.Equal("\"Last Updated Time\",\"Priority\",\"Symptoms\"", csvLines[0]);
                 Assert.Equal(3, csvLines.Length);
 
-                // A right click on the 12 PM column, the hour of form 10's first save.
+                // A right click on the column of the hour of form 10's first save.
+                int hour = TestData.FirstFormSave.ToLocalTime().Hour;
                 Axis axisX = chart.ChartAreas[0].AxisX;
                 double pixelsPerPoint = 1 / (axisX.PixelPositionToValue(1) - axisX.PixelPositionToValue(0));
-                int x = (int)((13 - axisX.PixelPositionToValue(0)) * pixelsPerPoint);
+                int x = (int)((hour + 1 - axisX.PixelPositionToValue(0)) * pixelsPerPoint);
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Right, 1, x, 100, 0) });
                 Ui.Field<ContextMenuStrip>(mainForm, "_chartContextMenuStrip").Close();
@@ -337,7 +395,7 @@ namespace WelbeVan.Tests
                 });
                 Ui.Click(mainForm, "_viewFormsToolStripMenuItem");
 
-                Assert.Equal(new[] { "Showing All Forms: 2 forms, 2 selected, newest first: True", "Showing 12 PM Forms: 1 forms" }, shown.ToArray());
+                Assert.Equal(new[] { "Showing All Forms: 2 forms, 2 selected, newest first: True", "Showing " + chart.Series[0].Points[hour].AxisLabel + " Forms: 1 forms" }, shown.ToArray());
             });
         }
 

@@ -19,7 +19,7 @@ namespace WelbeVan.Tests
 
         /// <summary>
         /// A parent database with two split months: main.gdb holds December 2026, the split
-        /// databases October and November. Each statement list is run after the schema.
+        /// databases October and November. Each database's rows are written after the schema.
         /// </summary>
         public static string CreateParentWithTwoSplitMonths(string name)
         {
@@ -30,31 +30,43 @@ namespace WelbeVan.Tests
             }
 
             string parent = CreateFirebirdDatabase(Path.Combine(folder, "main.gdb"),
-                "INSERT INTO COMM_RESOURCES VALUES (1, 'Phone 1', 1)",
-                "INSERT INTO COMM_RESOURCES VALUES (2, 'Radio A', 2)",
-                "INSERT INTO COMM_RESOURCES VALUES (3, 'Opic 1', 5)",
+                Insert("COMM_RESOURCES", 1, "Phone 1", 1),
+                Insert("COMM_RESOURCES", 2, "Radio A", 2),
+                Insert("COMM_RESOURCES", 3, "Opic 1", 5),
                 // Call 1: incoming, answered after its start row; call 2: outgoing on the radio.
-                "INSERT INTO CALL_EVENTS VALUES (1, 102, '2026-12-01 10:00:00', '[1]')",
-                "INSERT INTO CALL_EVENTS VALUES (1, 103, '2026-12-01 10:00:05', '[1]')",
-                "INSERT INTO CALL_EVENTS VALUES (2, 100, '2026-12-02 14:00:00', '[7],[2]')",
-                "INSERT INTO TELEMETRY VALUES (1, '2026-12-03 09:00:00', 1)",
-                "INSERT INTO TELEMETRY VALUES (2, '2026-12-03 09:30:00', 2)",
-                "INSERT INTO EMAILFAX VALUES (1, '2026-12-04 11:00:00', 1)",
-                "INSERT INTO EMAILFAX VALUES (2, '2026-12-04 11:30:00', 4)");
+                Insert("CALL_EVENTS", 1, 102, new DateTime(2026, 12, 1, 10, 0, 0), "[1]"),
+                Insert("CALL_EVENTS", 1, 103, new DateTime(2026, 12, 1, 10, 0, 5), "[1]"),
+                Insert("CALL_EVENTS", 2, 100, new DateTime(2026, 12, 2, 14, 0, 0), "[7],[2]"),
+                // Call 1 lasts 40 + 25 seconds, call 2 30 seconds.
+                Insert("AUDIO_SNIPPETS", 1, 40),
+                Insert("AUDIO_SNIPPETS", 1, 25),
+                Insert("AUDIO_SNIPPETS", 2, 30),
+                Insert("TELEMETRY", 1, new DateTime(2026, 12, 3, 9, 0, 0), 1),
+                Insert("TELEMETRY", 2, new DateTime(2026, 12, 3, 9, 30, 0), 2),
+                Insert("EMAILFAX", 1, new DateTime(2026, 12, 4, 11, 0, 0), 1),
+                Insert("EMAILFAX", 2, new DateTime(2026, 12, 4, 11, 30, 0), 4));
             CreateFirebirdDatabase(Path.Combine(folder, "2026", "10", DatabaseFinder.SPLIT_DATABASE_FILE_NAME),
-                "INSERT INTO COMM_RESOURCES VALUES (1, 'Phone 1', 1)",
+                Insert("COMM_RESOURCES", 1, "Phone 1", 1),
                 // The alarm row comes before the call's start row.
-                "INSERT INTO CALL_EVENTS VALUES (5, 400, '2026-10-10 07:59:59', '[1]')",
-                "INSERT INTO CALL_EVENTS VALUES (5, 102, '2026-10-10 08:00:00', '[1]')");
+                Insert("CALL_EVENTS", 5, 400, new DateTime(2026, 10, 10, 7, 59, 59), "[1]"),
+                Insert("CALL_EVENTS", 5, 102, new DateTime(2026, 10, 10, 8, 0, 0), "[1]"));
             CreateFirebirdDatabase(Path.Combine(folder, "2026", "11", DatabaseFinder.SPLIT_DATABASE_FILE_NAME),
-                "INSERT INTO COMM_RESOURCES VALUES (1, 'Phone 1', 1)",
-                "INSERT INTO COMM_RESOURCES VALUES (4, 'Phone 2', 1)",
-                "INSERT INTO CALL_EVENTS VALUES (6, 102, '2026-11-15 20:00:00', '[4]')",
-                "INSERT INTO EMAILFAX VALUES (3, '2026-11-16 11:00:00', 3)");
+                Insert("COMM_RESOURCES", 1, "Phone 1", 1),
+                Insert("COMM_RESOURCES", 4, "Phone 2", 1),
+                Insert("CALL_EVENTS", 6, 102, new DateTime(2026, 11, 15, 20, 0, 0), "[4]"),
+                Insert("EMAILFAX", 3, new DateTime(2026, 11, 16, 11, 0, 0), 3));
             return parent;
         }
 
-        public static string CreateFirebirdDatabase(string path, params string[] statements)
+        /// <summary>
+        /// An INSERT of one row into table, its values given as parameters.
+        /// </summary>
+        public static (string SqlText, object[] Values) Insert(string table, params object[] values)
+        {
+            return ("INSERT INTO " + table + " VALUES (" + string.Join(", ", values.Select((value, i) => "@p" + i)) + ")", values);
+        }
+
+        public static string CreateFirebirdDatabase(string path, params (string SqlText, object[] Values)[] statements)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             // The server runs as its own user and writes the file itself.
@@ -65,10 +77,14 @@ namespace WelbeVan.Tests
             using (FbConnection connection = new FbConnection(connectionString))
             {
                 connection.Open();
-                foreach (string statement in ReadSchema("firebird_schema.sql").Concat(statements))
+                foreach ((string sqlText, object[] values) in ReadSchema("firebird_schema.sql").Select(statement => (statement, new object[0])).Concat(statements))
                 {
-                    using (FbCommand command = new FbCommand(statement, connection))
+                    using (FbCommand command = new FbCommand(sqlText, connection))
                     {
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                        }
                         command.ExecuteNonQuery();
                     }
                 }
@@ -88,32 +104,52 @@ namespace WelbeVan.Tests
         /// </summary>
         public static void CreateMySqlForms()
         {
-            MySqlAdapter adapter = new MySqlAdapter("127.0.0.1");
             foreach (string table in new[] { "form_templates", "form_instances", "form_save_events", "form_fields", "form_field_values" })
             {
-                Execute(adapter, "DELETE FROM " + table);
+                ExecuteMySql("DELETE FROM " + table);
             }
 
-            Execute(adapter, "INSERT INTO form_templates (id, guid, revision, form_name, date_created, date_added) VALUES (1, @guid, 1, 'Patient Report', '2026-11-01', '2026-11-01')",
-                "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_instances (id, guid, template_id, date_added) VALUES (10, @guid, 1, '2026-12-01 12:00:00')", "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_instances (id, guid, template_id, date_added) VALUES (11, @guid, 1, '2026-12-02 15:30:00')", "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_save_events (id, guid, form_id, author, date_created, date_added) VALUES (100, @guid, 10, 'amy', '2026-12-01 12:00:00', '2026-12-01 12:00:00')", "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_save_events (id, guid, form_id, author, date_created, date_added) VALUES (101, @guid, 11, 'bob', '2026-12-02 15:30:00', '2026-12-02 15:30:00')", "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_save_events (id, guid, form_id, author, date_created, date_added) VALUES (102, @guid, 10, 'amy', '2026-12-03 08:00:00', '2026-12-03 08:00:00')", "@guid", Guid.NewGuid().ToString());
-            Execute(adapter, "INSERT INTO form_fields (id, save_event_id, name) VALUES (1000, 100, 'Priority'), (1001, 100, 'Symptoms'), (1002, 101, 'Priority'), (1003, 102, 'Priority')");
-            Execute(adapter, "INSERT INTO form_field_values (field_id, field_value) VALUES (1000, '2'), (1001, 'Cough'), (1001, 'Fever'), (1002, '5'), (1003, '3')");
+            DateTime templateDate = new DateTime(2026, 11, 1);
+            ExecuteMySql("INSERT INTO form_templates (id, guid, revision, form_name, date_created, date_added) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
+                1, Guid.NewGuid().ToString(), 1, "Patient Report", templateDate, templateDate);
+            foreach ((int id, DateTime added) in new[] { (10, FirstFormSave), (11, SecondFormSave) })
+            {
+                ExecuteMySql("INSERT INTO form_instances (id, guid, template_id, date_added) VALUES (@p0, @p1, 1, @p2)", id, Guid.NewGuid().ToString(), added);
+            }
+            foreach ((int id, int formId, string author, DateTime created) in new[] { (100, 10, "amy", FirstFormSave), (101, 11, "bob", SecondFormSave), (102, 10, "amy", LastFormSave) })
+            {
+                ExecuteMySql("INSERT INTO form_save_events (id, guid, form_id, author, date_created, date_added) VALUES (@p0, @p1, @p2, @p3, @p4, @p4)",
+                    id, Guid.NewGuid().ToString(), formId, author, created);
+            }
+            foreach ((int id, int saveEventId, string name) in new[] { (1000, 100, "Priority"), (1001, 100, "Symptoms"), (1002, 101, "Priority"), (1003, 102, "Priority") })
+            {
+                ExecuteMySql("INSERT INTO form_fields (id, save_event_id, name) VALUES (@p0, @p1, @p2)", id, saveEventId, name);
+            }
+            foreach ((int fieldId, string value) in new[] { (1000, "2"), (1001, "Cough"), (1001, "Fever"), (1002, "5"), (1003, "3") })
+            {
+                ExecuteMySql("INSERT INTO form_field_values (field_id, field_value) VALUES (@p0, @p1)", fieldId, value);
+            }
         }
 
-        private static void Execute(MySqlAdapter adapter, string sqlText, params string[] parameterPairs)
+        /// <summary>
+        /// The saves of the MySQL forms, stored in UTC: form 10's first and last, form 11's one.
+        /// </summary>
+        public static readonly DateTime FirstFormSave = new DateTime(2026, 12, 1, 12, 0, 0, DateTimeKind.Utc);
+        public static readonly DateTime SecondFormSave = new DateTime(2026, 12, 2, 15, 30, 0, DateTimeKind.Utc);
+        public static readonly DateTime LastFormSave = new DateTime(2026, 12, 3, 8, 0, 0, DateTimeKind.Utc);
+
+        /// <summary>
+        /// Runs one statement in the MySQL forms database, its values given as @p0, @p1, ...
+        /// </summary>
+        public static void ExecuteMySql(string sqlText, params object[] values)
         {
             Dictionary<string, object> parameters = new Dictionary<string, object>();
-            for (int i = 0; i < parameterPairs.Length; i += 2)
+            for (int i = 0; i < values.Length; i++)
             {
-                parameters.Add(parameterPairs[i], parameterPairs[i + 1]);
+                parameters.Add("@p" + i, values[i]);
             }
 
-            if (!adapter.ExecuteNonQuery(sqlText, parameters))
+            if (!new MySqlAdapter("127.0.0.1").ExecuteNonQuery(sqlText, parameters))
             {
                 throw new InvalidOperationException("MySQL statement failed: " + sqlText);
             }
