@@ -33,7 +33,7 @@ public class BoolParserParser : Parser {
 	    public const int WHITESPACE=8;
 	    public const int WORD=9;
 
-	private ITreeAdaptor adaptor;
+	private ITreeAdaptor adaptor = new CommonTreeAdaptor();
 
 		public BoolParserParser(ITokenStream input)
 	: this(input, new RecognizerSharedState()) {

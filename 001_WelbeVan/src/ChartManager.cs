@@ -182,6 +182,7 @@ namespace WelbeVan
             {
                 ThreadProgressForm calculateDataToPlotProgressForm = new ThreadProgressForm(null, ThreadType.CalculateDataToPlot);
                 calculateDataToPlotProgressForm.ShowDialog(_mainForm);
+                calculateDataToPlotProgressForm.Dispose();
                 _chartPlot.UpdateChartPoints();
             }
         }

@@ -43,7 +43,7 @@ namespace WelbeVan
             //Append rows
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                csvtext.Append(dataRow.ItemArray[0].ToString());
+                csvtext.Append(EscapeField(dataRow.ItemArray[0].ToString()));
                 csvtext.Append(",");
                 csvtext.Append(dataRow.ItemArray[1].ToString());
                 csvtext.AppendLine();
@@ -127,16 +127,30 @@ namespace WelbeVan
                     csvtext.Append(",");
                     csvtext.Append(resourceType);
                     csvtext.Append(",");
-                    csvtext.Append(resourceName);
+                    csvtext.Append(EscapeField(resourceName));
                     csvtext.Append(",");
                     csvtext.Append(telemetryType);
                     csvtext.Append(",");
-                    csvtext.Append(formName);
+                    csvtext.Append(EscapeField(formName));
                     csvtext.AppendLine();
                 }
             }
 
             return WriteToFile(csvtext);
+        }
+
+        /// <summary>
+        /// A value holding a comma, a double quote or a line break is quoted, with its quotes
+        /// doubled, so it stays one column.
+        /// </summary>
+        private static string EscapeField(string value)
+        {
+            if (value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         //Writes provided text to global _csvPath file

@@ -114,6 +114,7 @@ namespace WelbeVan
             ThreadProgressForm progressForm = new ThreadProgressForm(databaseIdsToRemove,
                 ThreadType.RemoveDatabases);
             progressForm.ShowDialog(_mainForm);
+            progressForm.Dispose();
 
             Globals.ChartManager.OnDatabaseDataChanged();
         }
@@ -124,6 +125,7 @@ namespace WelbeVan
             ThreadProgressForm progressForm = new ThreadProgressForm(parentDatabasePath, originalRemoteRoot,
                 shapeReferencePath, ThreadType.FindSplitDatabasesAndPopulateTheirDateRanges);
             progressForm.ShowDialog(_mainForm);
+            progressForm.Dispose();
         }
 
         private Database GetDatabase(string databasePath)
@@ -186,6 +188,7 @@ namespace WelbeVan
             ThreadProgressForm progressForm = new ThreadProgressForm(databaseToLoadEventsFor,
                 ThreadType.LoadDatabaseEvents);
             progressForm.ShowDialog(_mainForm);
+            progressForm.Dispose();
 
             Globals.ChartManager.OnDatabaseDataChanged();
         }

@@ -392,8 +392,12 @@ namespace WelbeVan
             }
             data = data.Trim(new char[] { '[', ']' });
 
-            // Store the result of parsing the string to int
-            int.TryParse(data, out resourceId);
+            // Store the result of parsing the string to int; data that does not parse matches no
+            // resource
+            if (!int.TryParse(data, out resourceId))
+            {
+                resourceId = -1;
+            }
 
 
             return resourceId;
@@ -500,7 +504,10 @@ namespace WelbeVan
                         DateTime earliestTime = DateTime.MinValue;
                         foreach (SaveEvent theSave in theForm.SaveEvents)
                         {
-                            earliestTime = theSave.DateCreated;
+                            if (earliestTime == DateTime.MinValue || theSave.DateCreated < earliestTime)
+                            {
+                                earliestTime = theSave.DateCreated;
+                            }
 
                             if (Properties.Settings.Default.FormsUseLastModifiedTime)
                             {
@@ -543,7 +550,7 @@ namespace WelbeVan
                         }
 
                         // Fallback when no setting chose a time: earliestTime holds the
-                        // DateCreated of the last save visited. A form with no saves keeps
+                        // earliest save's DateCreated. A form with no saves keeps
                         // DateTime.MinValue.
                         if (formEvent.StartTime == DateTime.MinValue)
                         {
@@ -557,6 +564,9 @@ namespace WelbeVan
                 {
                     // Grab the form table
                     DataTable formTable = _dataSet.Tables[theTemplate.TableName];
+
+                    // A template whose table is missing has no forms to add.
+                    if (formTable == null) { continue; }
 
                     foreach (DataRow eventRow in formTable.Rows)
                     {

@@ -111,6 +111,12 @@ namespace WelbeVan
                     DataTable legacyTemplates = FillFirebirdTable(connection, dataSet, "FORM_TEMPLATE", "SELECT * FROM FORM_TEMPLATE ORDER BY ID");
                     foreach (string tableName in legacyTemplates.Rows.Cast<DataRow>().Select(row => row["NAME"].ToString()).Distinct())
                     {
+                        // A template whose form table is missing is kept, with no forms.
+                        if (!FirebirdTableExists(connection, tableName))
+                        {
+                            continue;
+                        }
+
                         // A table name cannot be a parameter, so it is quoted as an identifier.
                         FillFirebirdTable(connection, dataSet, tableName, "SELECT * FROM \"" + tableName.Replace("\"", "\"\"") + "\"");
                     }
@@ -210,6 +216,15 @@ namespace WelbeVan
             }
 
             return dataSet.Tables[tableName];
+        }
+
+        private bool FirebirdTableExists(FbConnection connection, string tableName)
+        {
+            using (FbCommand command = new FbCommand("SELECT COUNT(*) FROM RDB$RELATIONS WHERE RDB$RELATION_NAME = @tableName", connection))
+            {
+                command.Parameters.AddWithValue("@tableName", tableName);
+                return Convert.ToInt32(command.ExecuteScalar()) > 0;
+            }
         }
 
         /// <summary>

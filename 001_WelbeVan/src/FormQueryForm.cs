@@ -196,10 +196,11 @@ namespace WelbeVan
                         queriesValid = false;
                         MessageBox.Show("Error in " + formTemplate.FormName + " query (" + e.Message + ")",
                             "Query Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        continue;
                     }
 
-                    // This runs even when parsing failed, leaving a null parser. The new text is
-                    // stored either way, so the next comparison sees no change for that form.
+                    // Only a query that parsed is stored, so a failed one is checked again on the
+                    // next OK.
                     formTemplate.ExpressionParser = expressionParser;
                     formTemplate.Query = query;
                 }

@@ -137,8 +137,9 @@ namespace WelbeVan
             catch (Exception exception)
             {
                 _logger.Error(exception, "Error loading database!");
-                // On failure the database is removed, but events already added to the combined
-                // list are not unloaded.
+                // On failure the database is removed, with any of its events already added to the
+                // combined list.
+                UnloadDatabaseEvents(database.Id);
                 _databases.Remove(database);
                 error = exception.Message;
                 return false;

@@ -25,6 +25,7 @@ namespace WelbeVan
             if (cachedPath == null) return null;
             if (File.Exists(cachedPath)) return cachedPath;
 
+            string copyPath = null;
             try
             {
                 Directory.CreateDirectory(LocalDscribeWorkingDir);
@@ -35,17 +36,20 @@ namespace WelbeVan
                 }
 
                 _logger.Info("EnsureLocalCacheCopy: copying " + remotePath + " -> " + cachedPath);
-                // With overwrite false, a file created by someone else in the meantime makes the
-                // copy throw, and that path ends in the catch below.
-                File.Copy(remotePath, cachedPath, overwrite: false);
+                // The copy is made under a name of its own and then moved into place. A file
+                // created by someone else in the meantime makes the move throw, and that path
+                // ends in the catch below, which leaves the other file alone.
+                copyPath = cachedPath + "." + Guid.NewGuid().ToString("N");
+                File.Copy(remotePath, copyPath, overwrite: false);
+                File.Move(copyPath, cachedPath);
                 return cachedPath;
             }
             catch (Exception ex)
             {
                 _logger.Error(ex, "EnsureLocalCacheCopy: copy failed (source=" + remotePath + ", target=" + cachedPath + ")");
-                // Removes any partial copy so a later TryResolveLocalCachePath does not return a
-                // truncated file.
-                try { if (File.Exists(cachedPath)) File.Delete(cachedPath); } catch { }
+                // Removes this call's partial copy; TryResolveLocalCachePath never sees it, as it
+                // has a name of its own.
+                try { if (copyPath != null && File.Exists(copyPath)) File.Delete(copyPath); } catch { }
                 return null;
             }
         }

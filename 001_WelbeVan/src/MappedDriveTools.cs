@@ -74,8 +74,8 @@ namespace WelbeVan
             // Check to see if path matches a mapped drive
             foreach (DriveInfo drive in DriveInfo.GetDrives())
             {
-                // Compares drive letters case-sensitively, so a lowercase letter never matches.
-                if (drive.DriveType == DriveType.Network && drive.RootDirectory.Root.ToString().Substring(0, 1) == driveLetter)
+                // Drive letters are compared ignoring case, so "z:" matches drive Z.
+                if (drive.DriveType == DriveType.Network && string.Equals(drive.RootDirectory.Root.ToString().Substring(0, 1), driveLetter, StringComparison.OrdinalIgnoreCase))
                 {
                     return drive;
                 }

@@ -87,9 +87,8 @@ namespace WelbeVan
         /// </summary>
         private void GetComparisonBounds(string expression)
         {
-            // For Undefined the text is "", which IndexOf finds at 0, so StartIdx is 0 and EndIdx
-            // is -1.
-            _startIdx = expression.IndexOf(_text);
+            // For Undefined the text is "", which IndexOf would find at 0, so it is not searched.
+            _startIdx = (_type == ComparisonType.Undefined) ? -1 : expression.IndexOf(_text);
 
             if (_startIdx >= 0)
                 _endIdx = _startIdx + _text.Length - 1;

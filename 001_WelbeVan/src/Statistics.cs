@@ -37,10 +37,11 @@ namespace WelbeVan
 		{
 			_currentEvent = 1;
 			// With 250 events the interval is 25, so progress is reported at events 25, 50 … 250,
-			// giving 10, 20 … 100 percent.
-			_progressReportInterval = Globals.GlobalDatabaseData.EventItems.Count / PROGRESS_REPORT_COUNT;
-			// Fewer than ten events would give an interval of zero and a modulo by zero, so it is
-			// raised to one.
+			// giving 10, 20 … 100 percent. The division rounds up, so there are never more than
+			// ten reports and the percent never passes 100.
+			_progressReportInterval = (Globals.GlobalDatabaseData.EventItems.Count + PROGRESS_REPORT_COUNT - 1) / PROGRESS_REPORT_COUNT;
+			// No events would give an interval of zero and a modulo by zero, so it is raised to
+			// one.
 			if (_progressReportInterval <= 0)
 			{
 				_progressReportInterval = 1;

@@ -132,7 +132,12 @@ namespace WelbeVan
         private void _backgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // This is the only place the form closes. It runs after every path out of DoWork:
-            // finish, error-prompt cancel or button cancel.
+            // finish, error-prompt cancel, button cancel or an exception, which is shown first.
+            if (e.Error != null)
+            {
+                MessageBox.Show(String.Format("Error:\n{0}", e.Error.Message), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+
             Close();
         }
         

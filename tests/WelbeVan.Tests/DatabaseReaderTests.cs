@@ -94,6 +94,7 @@ namespace WelbeVan.Tests
                 TestData.Insert("FORM_FIELDS", fieldGuid, saveGuid, "Unit"),
                 TestData.Insert("FORM_FIELD_VALUES", Guid.NewGuid().ToString(), fieldGuid, "Medic 7"),
                 TestData.Insert("FORM_TEMPLATE", 1, "FIRST_AID"),
+                TestData.Insert("FORM_TEMPLATE", 2, "TRIAGE"),
                 ("CREATE TABLE FIRST_AID (ID INTEGER, CTIME TIMESTAMP, SOURCE_ID INTEGER, REV INTEGER, CALL_ID INTEGER, INJURY VARCHAR(50))", new object[0]),
                 TestData.Insert("FIRST_AID", 4, new DateTime(2026, 12, 6, 13, 0, 0), 0, 1, 0, "Burn|Cut"));
 
@@ -104,7 +105,7 @@ namespace WelbeVan.Tests
                 Assert.Equal(DateTime.SpecifyKind(saveDate, DateTimeKind.Utc).ToLocalTime(), formStart);
 
                 Database database = Load(path, false);
-                Assert.Equal(new[] { "FIRST AID", "Transfer" }, database.FormTemplates.Select(t => t.FormName));
+                Assert.Equal(new[] { "FIRST AID", "TRIAGE", "Transfer" }, database.FormTemplates.Select(t => t.FormName));
                 Assert.Equal(new[] { "Burn", "Cut" }, database.FormTemplates[0].Fields.Single().Values);
                 FormEvent[] forms = database.EventItems.OfType<FormEvent>().ToArray();
                 Assert.Equal("Burn|Cut", forms.Single(f => f.Name == "FIRST AID").Fields["INJURY"]);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Antlr.Runtime;
+using Antlr.Runtime.Tree;
 using Xunit;
 
 namespace WelbeVan.Tests
@@ -32,6 +34,14 @@ namespace WelbeVan.Tests
             Assert.False(new ExpressionParser("Symptoms <> Cough").IsQuerySatisfied(form));
             Assert.True(new ExpressionParser("City <> Boston").IsQuerySatisfied(form));
             Assert.True(new ExpressionParser("").IsQuerySatisfied(form));
+        }
+
+        [Fact]
+        public void TheGrammarsParserBuildsATreeWithoutAnAdaptorBeingSet()
+        {
+            BoolParserParser parser = new BoolParserParser(new CommonTokenStream(new BoolParserLexer(new ANTLRStringStream("A=1 OR B=2"))));
+
+            Assert.Equal("OR", ((CommonTree)parser.expression().Tree).Text);
         }
 
         [Fact]

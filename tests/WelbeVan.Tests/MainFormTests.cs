@@ -115,6 +115,28 @@ namespace WelbeVan.Tests
         }
 
         [Fact]
+        public void OpeningADatabaseInAMissingFolderShowsTheError()
+        {
+            bool isErrorShown = false;
+            Ui.Run(() =>
+            {
+                Ui.WhenShown<Form>(messageBox =>
+                {
+                    isErrorShown = true;
+                    messageBox.Close();
+                }, f => f.Text == "Error");
+                using (MainForm mainForm = new MainForm(new[] { Path.Combine(TestData.Root, "missing", "main.gdb") }))
+                {
+                    mainForm.Show();
+                    Ui.DoEvents();
+                    mainForm.Close();
+                }
+            });
+
+            Assert.True(isErrorShown);
+        }
+
+        [Fact]
         public void RemovesTheSelectedDatabasesThenAllOfThem()
         {
             WithOpenedDatabase((mainForm, chart) =>

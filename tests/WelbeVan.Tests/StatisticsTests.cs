@@ -45,6 +45,19 @@ namespace WelbeVan.Tests
         }
 
         [Fact]
+        public void ProgressNeverPassesAHundredPercent()
+        {
+            int highestPercent = 0;
+            Calculate((statistics, worker) =>
+            {
+                worker.ProgressChanged += (sender, e) => highestPercent = Math.Max(highestPercent, e.ProgressPercentage);
+                return statistics.GetEventCountByHour(worker);
+            }, Enumerable.Range(0, 15).Select(minute => (EventItem)Call("Phone 1", new DateTime(2026, 12, 1, 10, minute, 0))).ToArray());
+
+            Assert.InRange(highestPercent, 10, 100);
+        }
+
+        [Fact]
         public void AverageCallDurationRoundsHalfUpOverCallsWithADuration()
         {
             PlotData data = Calculate((statistics, worker) => statistics.GetAverageCallDurationByCommResource(worker),
