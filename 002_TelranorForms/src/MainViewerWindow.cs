@@ -511,8 +511,16 @@ namespace Telranor.Forms
 
                 if (commandArguments.GdPrinterIds != null)
                 {
-                    Print(GdPrinterIdsToGdPrinters(commandArguments.GdPrinterIds));
+                    List<IPrinter> gdPrinters = GdPrinterIdsToGdPrinters(commandArguments.GdPrinterIds);
+                    Print(gdPrinters);
                     _closeWindowAfterPrinting = true;
+
+                    // No configured printer matched, so no print status will arrive: the error is
+                    // reported once loading has finished, and closes the window.
+                    if (gdPrinters.Count == 0)
+                    {
+                        Dispatcher.BeginInvoke(new Action(() => _printerLibrary_PrintQueStatusChangedHandler(PrinterStatus.PrintError)));
+                    }
                 }
                 else
                 {
@@ -752,7 +760,8 @@ namespace Telranor.Forms
             {
                 _isFormOpened = true;
 
-                _infoManager.SaveFile(path, false, true);
+                // The unattended run neither prompts for a path nor adds a save event.
+                _infoManager.SaveFile(Path.GetFullPath(path), true, false);
 
                 _skipCloseConfirmation = true;
             }
@@ -827,13 +836,13 @@ namespace Telranor.Forms
         }
 
         /// <summary>
-        /// This matches the first process whose main window has this exact title. If that process
-        /// is this one, the result is false even when another process also has a matching window.
+        /// This matches the first process other than this one whose main window has this exact
+        /// title.
         /// </summary>
         bool AnotherWindowExists(string windowTitle)
         {
             // Check all processes for a "Form Viewer" window that's not us
-            Process existingFormviewer = Process.GetProcesses().FirstOrDefault(p => p.MainWindowTitle == windowTitle);
+            Process existingFormviewer = Process.GetProcesses().FirstOrDefault(p => p.MainWindowTitle == windowTitle && p.Id != Process.GetCurrentProcess().Id);
 
             if (existingFormviewer != null && existingFormviewer.Id != Process.GetCurrentProcess().Id)
             {
@@ -855,7 +864,7 @@ namespace Telranor.Forms
             // CommandArguments.StartMinimized.
             Process.Start(new ProcessStartInfo
             {
-                FileName = "C:\\Program Files (x86)\\BraneZa\\Forms\\Viewer\\FormViewer.exe",
+                FileName = Assembly.GetEntryAssembly().Location,
                 Arguments = "start_minimized",
                 WindowStyle = ProcessWindowStyle.Minimized
             });
@@ -1155,6 +1164,12 @@ namespace Telranor.Forms
                     statusMessage = "Error Printing Form";
                     autoHideTime = 10;
                     logLevel = NLog.LogLevel.Error;
+
+                    // A command-line print ends here too, with exit code 1 and the input file kept.
+                    if (_closeWindowAfterPrinting)
+                    {
+                        CloseWindow(1);
+                    }
                     break;
                 default: // Printer status will be "None" initially so we don't want to set anything
                     return;
