@@ -844,7 +844,7 @@ namespace Telranor.Forms
             // Check all processes for a "Form Viewer" window that's not us
             Process existingFormviewer = Process.GetProcesses().FirstOrDefault(p => p.MainWindowTitle == windowTitle && p.Id != Process.GetCurrentProcess().Id);
 
-            if (existingFormviewer != null && existingFormviewer.Id != Process.GetCurrentProcess().Id)
+            if (existingFormviewer != null)
             {
                 return true;
             }
