@@ -77,4 +77,35 @@ namespace WelbeVan
         SingleLead = 2
     }
 
+    /// <summary>
+    /// Unknown is the default value, and Statistics never plots it for any event type.
+    /// </summary>
+    enum Direction
+    {
+        Unknown, Incoming, Outgoing
+    }
+
+    /// <summary>
+    /// Undefined is the default value and stands for no operator chosen.
+    /// </summary>
+    enum ComparisonType
+    {
+        Undefined, Equal, Greater, GreaterOrEqual, Less, LessOrEqual, NotEqual, Contains
+    }
+
+    /// <summary>
+    /// Column positions, in order: number, name, time created, then id.
+    /// </summary>
+    enum ColumnIndex
+    {
+        Number, Name, TimeCreated, Id
+    }
+
+    /// <summary>
+    /// Column kinds: text, number or date.
+    /// </summary>
+    enum ColumnType
+    {
+        Text, Number, Date
+    }
 }
