@@ -27,7 +27,7 @@ namespace WelbeVan
         /// is the start time and 3 is the form id. The instances are static and shared, so a
         /// column's sort direction carries over from one window to the next.
         /// </summary>
-        private static List<ColumnInfo> _columnInfos = new List<ColumnInfo> { new ColumnInfo(0, ColumnType.Number), new ColumnInfo(1, ColumnType.Text), new ColumnInfo(2, ColumnType.Date), new ColumnInfo(3, ColumnType.Number) };
+        private static List<ColumnInfo> _columnInfos = new List<ColumnInfo> { new ColumnInfo((int)ColumnIndex.Number, ColumnType.Number), new ColumnInfo((int)ColumnIndex.Name, ColumnType.Text), new ColumnInfo((int)ColumnIndex.TimeCreated, ColumnType.Date), new ColumnInfo((int)ColumnIndex.Id, ColumnType.Number) };
 
         private const int WARNING_FORM_COUNT = 6;
 

@@ -142,8 +142,8 @@ namespace WelbeVan
             foreach (DataRow eventsRow in eventsTable.Rows)
             {
                 // Dial Tone Begin
-                if (eventsRow["EVENT_CODE"].ToString() == MAX_DUPLICATE_SEPARATION.ToString() ||
-                    eventsRow["EVENT_CODE"].ToString() == 102.ToString()
+                if (eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.OutgoingCall).ToString() ||
+                    eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.IncomingCall).ToString()
                    )
                 {
                     int callId = GetCallId(eventsRow);
@@ -156,9 +156,9 @@ namespace WelbeVan
                     }
                 }
                 // Alarm Begin (400), Alarm Restart (401), Alarm Transfer (402)
-                else if (eventsRow["EVENT_CODE"].ToString() == 400.ToString() ||
-                         eventsRow["EVENT_CODE"].ToString() == 401.ToString() ||
-                         eventsRow["EVENT_CODE"].ToString() == 402.ToString()
+                else if (eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.IncomingAlarm).ToString() ||
+                         eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.TelemetryAlarm).ToString() ||
+                         eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.DtmfAlarm).ToString()
                         )
                 {
                     int callId = GetCallId(eventsRow);
@@ -174,7 +174,7 @@ namespace WelbeVan
                     }
                 }
                 // Dial tone end - Answered
-                else if (eventsRow["EVENT_CODE"].ToString() == 103.ToString())
+                else if (eventsRow["EVENT_CODE"].ToString() == ((int)EventCode.CallAnswered).ToString())
                 {
                     int callId = GetCallId(eventsRow);
                     Call existingCall = GetCallById(events, callId);
@@ -336,12 +336,12 @@ namespace WelbeVan
 
         private Direction GetCallDirection(DataRow dataRow)
         {
-            if (dataRow["EVENT_CODE"].ToString() == MAX_DUPLICATE_SEPARATION.ToString())
+            if (dataRow["EVENT_CODE"].ToString() == ((int)EventCode.OutgoingCall).ToString())
             {
                 return Direction.Outgoing;
             }
 
-            if (dataRow["EVENT_CODE"].ToString() == 102.ToString())
+            if (dataRow["EVENT_CODE"].ToString() == ((int)EventCode.IncomingCall).ToString())
             {
                 return Direction.Incoming;
             }
@@ -418,8 +418,8 @@ namespace WelbeVan
                 telemetry.Id = int.Parse(telemetryRow["TELEMETRY_ID"].ToString());
                 telemetry.StartTime = Convert.ToDateTime(telemetryRow["START_TIME"]);
                 // A DATA_TYPE other than 1 or 2 leaves TelemetryType at its default.
-                if(telemetryRow["DATA_TYPE"].ToString() == 2.ToString()) telemetry.TelemetryType = TelemetryType.SingleLead;
-                else if (telemetryRow["DATA_TYPE"].ToString() == 1.ToString()) telemetry.TelemetryType = TelemetryType.TwelveLead;
+                if(telemetryRow["DATA_TYPE"].ToString() == ((int)TelemetryType.SingleLead).ToString()) telemetry.TelemetryType = TelemetryType.SingleLead;
+                else if (telemetryRow["DATA_TYPE"].ToString() == ((int)TelemetryType.TwelveLead).ToString()) telemetry.TelemetryType = TelemetryType.TwelveLead;
                 
                 events.Add(telemetry);
             }
@@ -435,50 +435,50 @@ namespace WelbeVan
 
             foreach (DataRow eventRow in emailTable.Rows)
             {
-                int Id = int.Parse(eventRow["EMAILFAX_ID"].ToString());
-                DateTime StartTime = Convert.ToDateTime(eventRow["START_TIME"]);
+                int id = int.Parse(eventRow["EMAILFAX_ID"].ToString());
+                DateTime startTime = Convert.ToDateTime(eventRow["START_TIME"]);
 
                 // Rows with a DATA_TYPE other than 1 to 4 are skipped, and no event is added.
-                if (eventRow["DATA_TYPE"].ToString() == 1.ToString()) //INCOMING EMAIL
+                if (eventRow["DATA_TYPE"].ToString() == ((int)EmailFaxDataType.IncomingEmail).ToString()) //INCOMING EMAIL
                 {
                     Email email = new Email();
                     email.Type = EventType.Email;
                     email.Direction = Direction.Incoming;
-                    email.Id = Id;
-                    email.StartTime = StartTime;
+                    email.Id = id;
+                    email.StartTime = startTime;
 
                     events.Add(email);
                 }
 
-                else if (eventRow["DATA_TYPE"].ToString() == 2.ToString()) //OUTGOING EMAIL
+                else if (eventRow["DATA_TYPE"].ToString() == ((int)EmailFaxDataType.OutgoingEmail).ToString()) //OUTGOING EMAIL
                 {
                     Email email = new Email();
                     email.Type = EventType.Email;
                     email.Direction = Direction.Outgoing;
-                    email.Id = Id;
-                    email.StartTime = StartTime;
+                    email.Id = id;
+                    email.StartTime = startTime;
 
                     events.Add(email);
                 }
 
-                else if (eventRow["DATA_TYPE"].ToString() == 3.ToString()) //INCOMING FAX
+                else if (eventRow["DATA_TYPE"].ToString() == ((int)EmailFaxDataType.IncomingFax).ToString()) //INCOMING FAX
                 {
                     Fax fax = new Fax();
                     fax.Type = EventType.Fax;
                     fax.Direction = Direction.Incoming;
-                    fax.Id = Id;
-                    fax.StartTime = StartTime;
+                    fax.Id = id;
+                    fax.StartTime = startTime;
 
                     events.Add(fax);
                 }
 
-                else if (eventRow["DATA_TYPE"].ToString() == 4.ToString()) //OUTGOING FAX
+                else if (eventRow["DATA_TYPE"].ToString() == ((int)EmailFaxDataType.OutgoingFax).ToString()) //OUTGOING FAX
                 {
                     Fax fax = new Fax();
                     fax.Type = EventType.Fax;
                     fax.Direction = Direction.Outgoing;
-                    fax.Id = Id;
-                    fax.StartTime = StartTime;
+                    fax.Id = id;
+                    fax.StartTime = startTime;
 
                     events.Add(fax);
                 }

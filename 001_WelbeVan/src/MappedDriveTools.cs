@@ -91,7 +91,7 @@ namespace WelbeVan
             driveInformation.Path = new ManagementPath(String.Format("Win32_LogicalDisk='{0}'", driveLetter));
 
             // Return unc path, or just driveLetter if it's not a network drive
-            if (Convert.ToUInt32(driveInformation["DriveType"]) == 4) // network drive
+            if (Convert.ToUInt32(driveInformation["DriveType"]) == (uint)DriveType.Network)
             {
                 return Convert.ToString(driveInformation["ProviderName"]);
             }
