@@ -69,7 +69,7 @@ namespace WelbeVan
 
             _mainForm.UpdateAvailableDataDateRange();
             _mainForm.UpdateDisplayedDataDateRange();
-            _databasePanel.UpateLoadedDatabasesNode();
+            _databasePanel.UpdateLoadedDatabasesNode();
             _eventPanel.UpdateCommResourcesNode();
             _eventPanel.UpdateFormsNode();
 
@@ -116,7 +116,7 @@ namespace WelbeVan
             }
         }
 
-        public void CalcualteDataToPlot(BackgroundWorker backgroundWorker)
+        public void CalculateDataToPlot(BackgroundWorker backgroundWorker)
         {
             _chartPlot.CalculateDataToPlot(backgroundWorker);
         }

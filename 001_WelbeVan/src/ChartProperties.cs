@@ -29,8 +29,8 @@ namespace WelbeVan
         private bool _plotUnansweredAlarmedCalls = true;
         private bool _plotUnansweredUnalarmedCalls = true;
         private bool _plotOutgoingCalls = true;
-        private bool _plot1Leads = true;
-        private bool _plot12Leads = true;
+        private bool _plotSingleLeads = true;
+        private bool _plotTwelveLeads = true;
         private bool _plotIncomingEmails = true;
         private bool _plotOutgoingEmails = true;
         private bool _plotIncomingFaxes = true;
@@ -190,19 +190,19 @@ namespace WelbeVan
 
         public bool PlotSingleLeads
         {
-            get { return _plot1Leads; }
+            get { return _plotSingleLeads; }
             set
             {
-                _plot1Leads = value;
+                _plotSingleLeads = value;
             }
         }
 
         public bool PlotTwelveLeads
         {
-            get { return _plot12Leads; }
+            get { return _plotTwelveLeads; }
             set
             {
-                _plot12Leads = value;
+                _plotTwelveLeads = value;
             }
         }
 

@@ -103,7 +103,7 @@ namespace WelbeVan
                         isAnswered = call.IsAnswered ? "YES" : "NO";
                         isAlarmed = call.IsAlarmed ? "YES" : "NO";
                         resourceType = call.ResourceType.ToString();
-                        resourceName = call.ResourceName.ToString();
+                        resourceName = call.ResourceName;
                     }
                     else if (eventItem.Type == EventType.Email)
                         direction = ((Email)eventItem).Direction.ToString();

@@ -26,7 +26,7 @@ namespace WelbeVan
         /// Only the children of folder nodes are cleared, so existing folders keep their place and
         /// are reused when rebuilding.
         /// </summary>
-        public void UpateLoadedDatabasesNode()
+        public void UpdateLoadedDatabasesNode()
         {
             // Reset nodes.
             foreach (TreeNode node in _databaseTreeView.Nodes[0].Nodes)

@@ -75,9 +75,9 @@ namespace WelbeVan
             TreeNode commResourceParentNode = _eventTreeView.Nodes["PLOT EVENTS"].Nodes["COMM RESOURCES"];
             commResourceParentNode.Nodes.Clear();
 
-            foreach (CommunicationResource comm_resource in Globals.GlobalDatabaseData.CommunicationResources)
+            foreach (CommunicationResource communicationResource in Globals.GlobalDatabaseData.CommunicationResources)
             {
-                commResourceParentNode.Nodes.Add("COMM RESOURCE", comm_resource.Name);
+                commResourceParentNode.Nodes.Add("COMM RESOURCE", communicationResource.Name);
             }
 
             // The first load checks all resources. Later loads restore the names the user had
@@ -105,8 +105,6 @@ namespace WelbeVan
         /// </summary>
         private void RestorePreviousChecks(TreeNode parentNode, List<string> checkedNodeNames)
         {
-            TreeNode commResourceParentNode = _eventTreeView.Nodes["PLOT EVENTS"].Nodes["COMM RESOURCES"];
-
             foreach (TreeNode node in parentNode.Nodes)
             {
                 if (checkedNodeNames.Contains(node.Text))

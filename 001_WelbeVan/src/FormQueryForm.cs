@@ -335,7 +335,7 @@ namespace WelbeVan
             string queryText = "";
 
             // This counts down so OR is placed between terms only and never after the last one.
-            int query = _valueListBox.SelectedItems.Count;
+            int valuesLeft = _valueListBox.SelectedItems.Count;
 
             foreach (string value in _valueListBox.SelectedItems)
             {
@@ -344,7 +344,7 @@ namespace WelbeVan
                 queryText += "(" + _fieldListBox.Text + " " + _operatorListBox.Text + " " + WrapValueInQuotes(value)
                     + ")";
 
-                if (--query > 0)
+                if (--valuesLeft > 0)
                 {
                     queryText += " " + operatorValue + " ";
                 }
@@ -372,8 +372,7 @@ namespace WelbeVan
                 return;
             }
 
-            string query = "";
-            query = File.ReadAllText(_openFileDialog.FileName);
+            string query = File.ReadAllText(_openFileDialog.FileName);
             // Loading replaces the whole query but stays undoable.
             InsertTextIntoQuery(query, true);
         }

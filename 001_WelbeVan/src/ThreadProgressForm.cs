@@ -21,7 +21,7 @@ namespace WelbeVan
         /// This chains to the general constructor, which picks the DoWork handler. The two extra
         /// fields are only read later, inside the search.
         /// </summary>
-        public ThreadProgressForm(string parentDatabasePath, string originalRemoteRoot, string shapeReferencePath, ThreadType threadType) : this((object)parentDatabasePath, threadType)
+        public ThreadProgressForm(string parentDatabasePath, string originalRemoteRoot, string shapeReferencePath, ThreadType threadType) : this(parentDatabasePath, threadType)
         {
             _originalRemoteRoot = originalRemoteRoot;
             _shapeReferencePath = shapeReferencePath;
@@ -150,9 +150,7 @@ namespace WelbeVan
 
         private List<string> FindSplitDatabases(string parentDatabase)
         {
-            // The 5 matches INITIAL_PERCENTAGE, so the search step shows as the start of the
-            // range.
-            _backgroundWorker.ReportProgress(5, "Searching for split databases...");
+            _backgroundWorker.ReportProgress(INITIAL_PERCENTAGE, "Searching for split databases...");
 
             return DatabaseFinder.FindSplitDatabases(parentDatabase, _originalRemoteRoot, _shapeReferencePath);
         }
@@ -163,7 +161,7 @@ namespace WelbeVan
             int totalDatabases = databasesToPopulateDateRangeFor.Count;
 
             bool isInitialDatabase          = true;
-            int  initialSplitOffPointStopId = -1;
+            int  parentDatabaseId           = -1;
 
             foreach (string databasePathToPopulateDateRangeFor in databasesToPopulateDateRangeFor)
             {
@@ -184,13 +182,13 @@ namespace WelbeVan
 
                 // The first database is added with -1 and true. Every later split database is
                 // given the first one's Id.
-                Database database = Globals.GlobalDatabaseData.AddDatabaseToList(databasePathToPopulateDateRangeFor, initialSplitOffPointStopId, isInitialDatabase);
+                Database database = Globals.GlobalDatabaseData.AddDatabaseToList(databasePathToPopulateDateRangeFor, parentDatabaseId, isInitialDatabase);
 
                 if (isInitialDatabase)
                 {
                     // This must run before isInitialDatabase is cleared at the end of the loop, or
                     // later databases would be added with -1.
-                    initialSplitOffPointStopId = database.Id;
+                    parentDatabaseId = database.Id;
                 }
 
                 string errorMessage;
@@ -261,7 +259,7 @@ namespace WelbeVan
 
         private void CalculateDataToPlot()
         {
-            Globals.ChartManager.CalcualteDataToPlot(_backgroundWorker);
+            Globals.ChartManager.CalculateDataToPlot(_backgroundWorker);
         }
 
         private void _cancelButton_Click(object sender, EventArgs e)
