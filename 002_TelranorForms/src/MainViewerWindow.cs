@@ -37,7 +37,7 @@ namespace Telranor.Forms
         PrinterLibrary _printerLibrary;
         PrintStatusWindow _printStatusWindow;
         DispatcherTimer _passwordTimer;
-        bool _hasUserEneteredPasswordRecently = false;
+        bool _hasUserEnteredPasswordRecently = false;
         DispatcherTimer _savedStatusTimer;
 
         //WndProc constants
@@ -45,7 +45,7 @@ namespace Telranor.Forms
         public const int MF_SEPARATOR = 0x800;
         public const int MF_BYPOSITION = 0x400;
         public const int MF_STRING = 0x0;
-        public const int _SettingsSysMenuID = 1000;
+        public const int SETTINGS_SYS_MENU_ID = 1000;
         const int SC_RESTORE = 0xF120;
 
         bool _maximizeOnNextRestoreEvent;
@@ -242,7 +242,7 @@ namespace Telranor.Forms
             // Without the printer config file, printing goes straight to PrintManager, so the
             // "Forward" and "& Close" wording is replaced. This runs after the carepoint changes,
             // so it overrides the text set there.
-            if (!File.Exists(Settings.DEFAULT_CP_CONGIF_PATH))
+            if (!File.Exists(Settings.DEFAULT_CP_CONFIG_PATH))
             {
                 _printButtonTextBlock.Text = "Print";
                 _printButton.ToolTip = "Print... (Ctrl+P)";
@@ -519,7 +519,7 @@ namespace Telranor.Forms
                     // reported once loading has finished, and closes the window.
                     if (gdPrinters.Count == 0)
                     {
-                        Dispatcher.BeginInvoke(new Action(() => _printerLibrary_PrintQueStatusChangedHandler(PrinterStatus.PrintError)));
+                        Dispatcher.BeginInvoke(new Action(() => _printerLibrary_PrintQueueStatusChangedHandler(PrinterStatus.PrintError)));
                     }
                 }
                 else
@@ -1004,7 +1004,7 @@ namespace Telranor.Forms
                 return;
             }
 
-            if (File.Exists(Settings.DEFAULT_CP_CONGIF_PATH))
+            if (File.Exists(Settings.DEFAULT_CP_CONFIG_PATH))
             {
                 // A single configured printer is used without showing the chooser. Zero printers,
                 // or a library that didn't load, still opens the chooser.
@@ -1096,7 +1096,7 @@ namespace Telranor.Forms
             if (saveToFileSuccessful)
             {
                 // Printing runs asynchronously. Its progress comes back through
-                // PrintQueStatusChanged.
+                // PrintQueueStatusChanged.
                 PrinterLibrary.StartPrinting(gdPrinters, _infoManager._savePath);
             }
         }
@@ -1121,8 +1121,8 @@ namespace Telranor.Forms
         PrinterLibrary InitPrinterLibrary()
         {
             var printerLibrary = new PrinterLibrary();
-            printerLibrary.PrintQueStatusChanged += _printerLibrary_PrintQueStatusChangedHandler;
-            printerLibrary.LoadPrinters(Settings.DEFAULT_CP_CONGIF_PATH);
+            printerLibrary.PrintQueueStatusChanged += _printerLibrary_PrintQueueStatusChangedHandler;
+            printerLibrary.LoadPrinters(Settings.DEFAULT_CP_CONFIG_PATH);
 
             return printerLibrary;
         }
@@ -1132,7 +1132,7 @@ namespace Telranor.Forms
         /// or after a command-line print, the window closes and the input file is deleted if
         /// requested.
         /// </summary>
-        void _printerLibrary_PrintQueStatusChangedHandler(PrinterStatus combinedPrinterStatus)
+        void _printerLibrary_PrintQueueStatusChangedHandler(PrinterStatus combinedPrinterStatus)
         {
             string statusMessage = "";
             int autoHideTime = 0;
@@ -1275,7 +1275,7 @@ namespace Telranor.Forms
         {
             // An empty settings password opens settings directly. A correct password is remembered
             // for 3 minutes.
-            if (string.IsNullOrEmpty(Settings.SettingsPassword) || _hasUserEneteredPasswordRecently || PromptForSettingsPassword())
+            if (string.IsNullOrEmpty(Settings.SettingsPassword) || _hasUserEnteredPasswordRecently || PromptForSettingsPassword())
             {
                 new SettingsWindow() { Owner = this }.Show();
             }
@@ -1285,7 +1285,7 @@ namespace Telranor.Forms
         {
             if (PromptForPassword("Enter settings password:", Settings.SettingsPassword))
             {
-                _hasUserEneteredPasswordRecently = true;
+                _hasUserEnteredPasswordRecently = true;
 
                 // Create the timer if necessary
                 if (_passwordTimer == null)
@@ -1311,7 +1311,7 @@ namespace Telranor.Forms
             // Only allow for one prompt per X minutes
             _passwordTimer.Stop();
 
-            _hasUserEneteredPasswordRecently = false;
+            _hasUserEnteredPasswordRecently = false;
         }
 
         bool PromptForPassword(string prompt, string password)
@@ -1382,7 +1382,7 @@ namespace Telranor.Forms
             // how many entries the default system menu already has. Calling this twice would add
             // duplicate items.
             InsertMenu(systemMenuHandle, 5, MF_BYPOSITION | MF_SEPARATOR, 0, string.Empty);
-            InsertMenu(systemMenuHandle, 6, MF_BYPOSITION, _SettingsSysMenuID, "Settings...");
+            InsertMenu(systemMenuHandle, 6, MF_BYPOSITION, SETTINGS_SYS_MENU_ID, "Settings...");
         }
 
         #region Message handling
@@ -1414,7 +1414,7 @@ namespace Telranor.Forms
                 {
                     // The ID matches the item HandleSystemMenu inserts. Marking it handled keeps
                     // the default system-command handling from seeing an unknown ID.
-                    case _SettingsSysMenuID:
+                    case SETTINGS_SYS_MENU_ID:
                         ShowSettings();
                         handled = true;
                         break;
@@ -1443,7 +1443,7 @@ namespace Telranor.Forms
                 {
                     // lpData is read as a null-terminated ANSI string, so the sending side must
                     // marshal the path as ANSI with a terminating zero.
-                    string path = Marshal.PtrToStringAnsi((IntPtr)copyDataStruct.lpData);
+                    string path = Marshal.PtrToStringAnsi(copyDataStruct.lpData);
                     _logger.Info("Received file path to open: " + path);
 
                     // A window started minimized but saved as maximized comes back maximized here,

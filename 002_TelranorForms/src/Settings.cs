@@ -21,7 +21,7 @@ namespace Telranor.Forms
     /// </summary>
     public static class Settings
     {
-        public const string DEFAULT_CP_CONGIF_PATH = "C:\\CAREpoint\\CPConfig.xml";
+        public const string DEFAULT_CP_CONFIG_PATH = "C:\\CAREpoint\\CPConfig.xml";
 
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 

@@ -15,7 +15,7 @@ namespace Telranor.Printing
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 
-        public event Action<PrinterStatus> PrintQueStatusChanged;
+        public event Action<PrinterStatus> PrintQueueStatusChanged;
 
         public List<IPrinter> Printers { get; } = new List<IPrinter>();
 
@@ -44,7 +44,7 @@ namespace Telranor.Printing
         public void StartPrinting(List<IPrinter> printers, string filePath)
         {
             SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
-            context.Post(state => PrintQueStatusChanged?.Invoke(PrinterStatus.Printing), null);
+            context.Post(state => PrintQueueStatusChanged?.Invoke(PrinterStatus.Printing), null);
 
             Thread thread = new Thread(() =>
             {
@@ -61,7 +61,7 @@ namespace Telranor.Printing
                         isPrinted = false;
                     }
                 }
-                context.Post(state => PrintQueStatusChanged?.Invoke(isPrinted ? PrinterStatus.PrintSuccess : PrinterStatus.PrintError), null);
+                context.Post(state => PrintQueueStatusChanged?.Invoke(isPrinted ? PrinterStatus.PrintSuccess : PrinterStatus.PrintError), null);
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
